@@ -1,0 +1,14 @@
+using System.Collections;
+using UnityEngine;
+
+public class DebugCanvas : basicCanvas
+{
+	public DebugCanvas ()
+	{
+	}
+
+	public override IEnumerator doWork ()
+	{
+		yield break;
+	}
+}

@@ -1,0 +1,22 @@
+using System.Collections;
+using UnityEngine;
+
+public class MovingCanvas : basicCanvas
+{
+	public wheelRotationController WheelRotationController;
+
+	public MovingCanvas ()
+	{
+			
+	}
+
+	public override IEnumerator doWork ()
+	{
+		yield break;
+	}
+
+	public void rotate() {
+		Debug.Log ("go");
+
+	}
+}
