@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MovingCanvas : basicCanvas
 {
-	public wheelRotationController WheelRotationController;
+	public wheel_rotation WheelRotationController;
 
 	public MovingCanvas ()
 	{

@@ -15,7 +15,7 @@ public class MyPageCanvas : basicCanvas
     public RectTransform[] mainUI;
     public RectTransform[] saveUI;
     public RectTransform[] faqUI;
-    public Script_CameraHandler CameraHandler;
+    public bl_CameraOrbit CameraHandler;
     public bool In;
     public Transform OtherPanel;
     public newUIscript UIscript;
@@ -153,6 +153,14 @@ public class MyPageCanvas : basicCanvas
 
     public void saveDataSetUiSize()
     {
+        var scale = resolution.y / 600.0f;
+        saveUI[0].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f);
+        saveUI[0].anchoredPosition = new Vector2(0, resolution.y * 0.7f / 2);
+        saveUI[3].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f * 0.9f);
+        saveUI[3].anchoredPosition = new Vector2(0, resolution.y * 0.7f * 0.9f / 2);
+        saveUI[4].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f * 0.9f);
+        saveUI[4].anchoredPosition = new Vector2(0, resolution.y * 0.7f * 0.9f / 2);
+        saveUI[4].localScale = new Vector2(scale, scale);
     }
 
     IEnumerator setProfile()

@@ -8,7 +8,7 @@ public class MypageCanvas : MonoBehaviour
     public RectTransform[] staticUI;
     public RectTransform[] mainUI;
     public RectTransform[] saveUI;
-    public Script_CameraHandler CameraHandler;
+    public bl_CameraOrbit CameraHandler;
     public bool In;
     public Transform OtherPanel;
     /// <summary>

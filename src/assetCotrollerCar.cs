@@ -124,7 +124,7 @@ public class assetCotrollerCar : basicScript
 
         foreach (Transform child in GameObject.FindGameObjectWithTag("ColorRightPanel").transform)
         {
-            bottom_right_color_category_panel_controller.color_category.Clear();
+            PartController.BottomRightColorCategoryPanelController.bottomRightColorCategoryPanels.Clear();
             Destroy(child.gameObject);
         }
 

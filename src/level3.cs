@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public class level3 : basicScript {
     // 차 에셋 매니저
-    private assetCotrollerCar AssetControllerCar;
+    public assetCotrollerCar AssetControllerCar;
 
     public static JSONObject CarData;
 
@@ -43,6 +43,7 @@ public class level3 : basicScript {
             while (SaveData == null) {
                 yield return null;
             }
+            AssetControllerCar.SaveData = SaveData;
 
         }
 

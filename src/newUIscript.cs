@@ -64,15 +64,15 @@ public class newUIscript : MonoBehaviour
 
     public static GameObject tunning_assetbundle;
 
-    public static List<part> parts = new List<part>();
+    public static List<Part> parts = new List<Part>();
 
     public Transform testpart;
 
     public Transform Part_right_panel;
-    private List<bottom_right_part_category_panel> bottom_right_part_category_panels;
+    private List<bottomRightPartCategoryPanel> bottom_right_part_category_panels;
     private ScrollRect Part_right_panel_scroll;
 
-    public static bottom_right_color_category_panel_controller color_controller;
+    public static bottomRightColorCategoryPanelController color_controller;
 
 
     public Transform wishlist_panel;
@@ -87,6 +87,8 @@ public class newUIscript : MonoBehaviour
 
     public CanvasController CanvasController;
 
+    public partController PartController;
+
     void Awake()
     {
 
@@ -94,16 +96,16 @@ public class newUIscript : MonoBehaviour
 
     public void color_panel_initiate()
     {
-        color_controller = new bottom_right_color_category_panel_controller(Script_ColorPicker);
+        color_controller = new bottomRightColorCategoryPanelController(Color_right_panel, Script_ColorPicker, PartController.WheelController, PartController.WishListController);
     }
 
     public void part_category_panelANDcolor_category_panel_match()
     {
-        foreach (string part_category in part.exception_part_category)
+        foreach (string part_category in partController.exceptionPartCategory)
         {
             if (part_category != "normal")
             {
-                bottom_right_part_category_panel this_bottom_right_part_category_panel = bottom_right_part_category_panels.Find(item => item.part_category_name == part_category);
+                bottomRightPartCategoryPanel this_bottom_right_part_category_panel = bottom_right_part_category_panels.Find(item => item.part_category_name == part_category);
                 this_bottom_right_part_category_panel.color_category = part_category;
             }
 
@@ -112,9 +114,9 @@ public class newUIscript : MonoBehaviour
 
     public void part_category_panelANDalpha_category_panel_match()
     {
-        foreach (string part_category in part.alpha_part_category)
+        foreach (string part_category in PartController.alphaPartCategory)
         {
-            bottom_right_part_category_panel this_bottom_right_part_category_panel = bottom_right_part_category_panels.Find(item => item.part_category_name == part_category);
+            bottomRightPartCategoryPanel this_bottom_right_part_category_panel = bottom_right_part_category_panels.Find(item => item.part_category_name == part_category);
             this_bottom_right_part_category_panel.color_category = "alpha";
         }
     }
@@ -123,13 +125,13 @@ public class newUIscript : MonoBehaviour
     {
         foreach (Transform grid_object in grid_layout)
         {
-            bottom_right_part_category_panels.Add(new bottom_right_part_category_panel(Part_right_panel, grid_object.name));
+            bottom_right_part_category_panels.Add(new bottomRightPartCategoryPanel(Part_right_panel, grid_object.name));
         }
     }
 
     public void set_all_material()
     {
-        bottom_right_part_category_panel.all_material = parts.Find(item => item.part_category == "frontbumper").part_asset.Find("colorable").GetChild(0).GetComponent<MeshRenderer>().material.name.Replace(" (Instance)", string.Empty);
+        bottomRightPartCategoryPanel.all_material = parts.Find(item => item.partCategory == "frontbumper").partAsset.Find("colorable").GetChild(0).GetComponent<MeshRenderer>().material.name.Replace(" (Instance)", string.Empty);
     }
 
     public void normal_part_initiate()
@@ -140,7 +142,7 @@ public class newUIscript : MonoBehaviour
             {
                 if (bottom_right_part_category_panels.FindIndex(item => item.part_category_name.Contains(asset.name.Split('_')[1])) != -1)
                 {
-                    bottom_right_part_category_panels.Find(item => item.part_category_name.Contains(asset.name.Split('_')[1])).add_normal_part(new part(asset.name, asset.name.Split('_')[1], asset, 0));
+                    PartController.AddNormalPart(new Part(asset.name, asset.name.Split('_')[1], "normal", asset));
                 }
             }
         }
@@ -154,7 +156,7 @@ public class newUIscript : MonoBehaviour
             {
                 if (bottom_right_part_category_panels.FindIndex(item => item.part_category_name.Contains(asset.name.Split('_')[1])) != -1)
                 {
-                    bottom_right_part_category_panels.Find(item => item.part_category_name.Contains(asset.name.Split('_')[1])).add_part(new part(asset.name, asset.name.Split('_')[1], asset, int.Parse(asset.name.Split('_')[3])));
+                    PartController.AddTuningPart(new Part(asset.name, asset.name.Split('_')[1], "part", asset) { price = int.Parse(asset.name.Split('_')[3]) });
                 }
             }
         }
@@ -166,7 +168,7 @@ public class newUIscript : MonoBehaviour
         {
             if (asset.name.Contains(part_category))
             {
-                parts.Add(new part(asset.name, asset.name.Split('_')[1], asset, 0));
+                parts.Add(new Part(asset.name, asset.name.Split('_')[1], "normal", asset));
             }
         }
     }
@@ -178,7 +180,7 @@ public class newUIscript : MonoBehaviour
         {
             Color_clicked_toggle();
         }
-        foreach (bottom_right_part_category_panel bottom_right_part_category_panel in bottom_right_part_category_panels)
+        foreach (bottomRightPartCategoryPanel bottom_right_part_category_panel in bottom_right_part_category_panels)
         {
             bottom_right_part_category_panel.panel.SetActive(false);
         }
@@ -201,7 +203,7 @@ public class newUIscript : MonoBehaviour
     public void part_category_panel_unactivate()
     {
         part_panel_showing = false;
-        foreach (bottom_right_part_category_panel bottom_right_part_category_panel in bottom_right_part_category_panels)
+        foreach (bottomRightPartCategoryPanel bottom_right_part_category_panel in bottom_right_part_category_panels)
         {
             bottom_right_part_category_panel.panel.SetActive(false);
         }
@@ -223,7 +225,7 @@ public class newUIscript : MonoBehaviour
                 Part_right_panel_scroll.content =
                 bottom_right_part_category_panels.Find(item => item.part_category_name == selected_part_category).recttransform;
 
-                bottom_right_color_category_panel_controller.off_color_category_panels();
+                color_controller.off_color_category_panels();
             }
             else if (color_panel_state == COLOR_PANEL_STATE_INACTIVE)
             {
@@ -231,10 +233,10 @@ public class newUIscript : MonoBehaviour
                 Color_button_activated.SetActive(true);
                 Color_button.SetActive(false);
 
-                Color_right_panel.GetComponent<ScrollRect>().content = bottom_right_color_category_panel_controller.find_color_category_panel(
+                Color_right_panel.GetComponent<ScrollRect>().content = color_controller.bottomRightColorCategoryPanels.Find(item => item.color_category_name ==
                     bottom_right_part_category_panels.Find(item => item.part_category_name == selected_part_category).color_category).recttransform;
-                bottom_right_color_category_panel_controller.show_color_category_panel(
-                    bottom_right_part_category_panels.Find(item => item.part_category_name == selected_part_category).color_category);
+                color_controller.bottomRightColorCategoryPanels.Find(item => item.color_category_name ==
+                    bottom_right_part_category_panels.Find(item => item.part_category_name == selected_part_category).color_category).actvie_panel();
             }
         }
     }
@@ -363,7 +365,7 @@ public class newUIscript : MonoBehaviour
             }
             foreach (Transform child in Color_right_panel)
             {
-                bottom_right_color_category_panel_controller.color_category.Clear();
+                color_controller.bottomRightColorCategoryPanels.Clear();
                 GameObject.Destroy(child.gameObject);
             }
         }
@@ -378,7 +380,7 @@ public class newUIscript : MonoBehaviour
             }
             foreach (Transform child in Color_right_panel)
             {
-                bottom_right_color_category_panel_controller.color_category.Clear();
+                color_controller.bottomRightColorCategoryPanels.Clear();
                 GameObject.Destroy(child.gameObject);
             }
 
@@ -419,22 +421,22 @@ public class newUIscript : MonoBehaviour
 
         orbitcamera.GetComponent<bl_CameraOrbit>().Target = tunning_assetbundle.transform;
 
-        part.exception_part_category.Add("normal");
-        part.exception_part_category.Add("brake");
-        part.exception_part_category.Add("grill");
-        part.exception_part_category.Add("wheel");
-        part.alpha_part_category.Add("headlight");
-        part.alpha_part_category.Add("tint");
-        part.alpha_part_category.Add("taillight");
-        part.alpha_part_category.Add("led");
-        bottom_right_color_category_panel_controller.colorable_all_part_category.AddRange(new string[] {
+        partController.exceptionPartCategory.Add("normal");
+        partController.exceptionPartCategory.Add("brake");
+        partController.exceptionPartCategory.Add("grill");
+        partController.exceptionPartCategory.Add("wheel");
+        PartController.alphaPartCategory.Add("headlight");
+        PartController.alphaPartCategory.Add("tint");
+        PartController.alphaPartCategory.Add("taillight");
+        PartController.alphaPartCategory.Add("led");
+        bottomRightColorCategoryPanelController.colorableAllPartCategory.AddRange(new string[] {
              "frontbumper", "frontlip", "sideskirt", "sidelip", "rearbumper", "rearlip", "hood", "roof", "trunk", "body",
             "sidemirror", "door", "shark", "spoiler" });
 
         Color_right_panel = Color_right_panel_;
         price_label_ = price_label;
 
-        bottom_right_part_category_panels = new List<bottom_right_part_category_panel>();
+        bottom_right_part_category_panels = new List<bottomRightPartCategoryPanel>();
 
         part_category_panel_initiate();
 
@@ -454,7 +456,7 @@ public class newUIscript : MonoBehaviour
 
         color_panel_initiate();
 
-        wheel_original_position = parts.Find(item => item.part_category == "wheel").part_asset.position;
+        wheel_original_position = parts.Find(item => item.partCategory == "wheel").partAsset.position;
 
         wishlist_controller wishlist = new wishlist_controller(wishlist_panel);
 
@@ -478,30 +480,30 @@ public class newUIscript : MonoBehaviour
             yield return form;
             JSONObject result = new JSONObject(form.text);
             
-            Material newAllMaterial = bottom_right_color_category_panel.materials.Find(item => item.name == result["all_material"].str);
+            Material newAllMaterial = bottomRightColorCategoryPanel.materials.Find(item => item.name == result["all_material"].str);
 
-            foreach (part Temppart in bottom_right_part_category_panel.parts.FindAll(item =>
-                                                                                       bottom_right_color_category_panel_controller.colorable_all_part_category.Contains(item.part_category)))
+            foreach (Part Temppart in partController.Parts.FindAll(item =>
+                                                                                       bottomRightColorCategoryPanelController.colorableAllPartCategory.Contains(item.partCategory)))
             {
 
 
-                if (Temppart.part_asset.childCount != 0)
+                if (Temppart.partAsset.childCount != 0)
                 {
                     //SPOT_CODE:2:ALL_MATERIAL
                     Temppart.material = result["all_material"].str;
 
-                    if (Temppart.part_asset.Find("colorable").childCount > 1)
+                    if (Temppart.partAsset.Find("colorable").childCount > 1)
                     {
-                        foreach (Renderer Temppart_renderer in Temppart.part_asset.Find("colorable").GetComponentsInChildren<Renderer>())
+                        foreach (Renderer Temppart_renderer in Temppart.partAsset.Find("colorable").GetComponentsInChildren<Renderer>())
                         {
 
 
                             Temppart_renderer.material = newAllMaterial;
                         }
                     }
-                    else if (Temppart.part_asset.Find("colorable").childCount != 0)
+                    else if (Temppart.partAsset.Find("colorable").childCount != 0)
                     {
-                        Temppart.part_asset.Find("colorable").GetComponentInChildren<Renderer>().material = newAllMaterial;
+                        Temppart.partAsset.Find("colorable").GetComponentInChildren<Renderer>().material = newAllMaterial;
                     }
 
 
@@ -512,7 +514,7 @@ public class newUIscript : MonoBehaviour
             }
             for (int i = 0; i < result["parts"].Count; i++)
             {
-                part w = parts.Find(item => item.part_name == result["parts"][i]["part_name"].str);
+                Part w = parts.Find(item => item.partName == result["parts"][i]["part_name"].str);
 
                 wishlist_controller.wish_list_part.Add(w);
 
@@ -736,6 +738,6 @@ public class newUIscript : MonoBehaviour
 
         sliderValue = slider.value;
         
-        parts.Find(item => item.part_category=="wheel").part_asset.position = wheel_original_position;
+        parts.Find(item => item.partCategory=="wheel").partAsset.position = wheel_original_position;
     }
 }

@@ -82,8 +82,8 @@ public class partController : MonoBehaviour {
     public static List<string> sharePartCategory;
 
     public List<string> alphaPartCategory;
-    private List<part> partCategoryWheel;
-    private List<part> partCategory;
+    private List<Part> partCategoryWheel;
+    private List<Part> partCategory;
 
     public Transform WheelDetail;
     public Transform ColorDetail;

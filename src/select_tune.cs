@@ -483,7 +483,7 @@ public class select_tune : MonoBehaviour
             js.AddField("email", user.Email);
             js.AddField("name", slotname);
 
-            js.AddField("all_material", bottom_right_part_category_panel.all_material);
+            js.AddField("all_material", bottomRightPartCategoryPanel.all_material);
             js.AddField("car_name", user.CarName);
             js.AddField("materials", user.CarName);
             JSONObject arr = new JSONObject(JSONObject.Type.ARRAY);
@@ -538,7 +538,7 @@ public class select_tune : MonoBehaviour
             // The body is the serialized JSON encoded as UTF-8; passing post data makes WWW send a
             // POST with the given Content-Type header.
             var formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
-            WWW form = new WWW("http://203.0.113.10:8080/save/upload_save", formData, postHeader);
+            WWW form = new WWW(new GlobalProperty().urlUser + "/save/upload_save", formData, postHeader);
             // Suspends the coroutine until the request completes.
             yield return form;
 
@@ -575,7 +575,7 @@ public class select_tune : MonoBehaviour
             js.AddField("email", user.Email);
             js.AddField("nearest", nearest_checked);
 
-            js.AddField("all_material", bottom_right_part_category_panel.all_material);
+            js.AddField("all_material", bottomRightPartCategoryPanel.all_material);
             js.AddField("car_name", user.CarName);
             JSONObject arr = new JSONObject(JSONObject.Type.ARRAY);
             js.AddField("parts", arr);
@@ -590,7 +590,7 @@ public class select_tune : MonoBehaviour
             }
 
             var formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
-            WWW form = new WWW("http://203.0.113.10:8080/buy/upload_buy", formData, postHeader);
+            WWW form = new WWW(new GlobalProperty().urlUser + "/buy/upload_buy", formData, postHeader);
             yield return form;
 
             if (form.error == null)

@@ -33,5 +33,5 @@ public struct tune_data
     public string car_name;
     public string _id;
     public int total_price;
-    public List<part> parts;
+    public List<Part> parts;
 }

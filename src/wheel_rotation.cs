@@ -1,6 +1,6 @@
 /*
  * Runs a drive preview while the shared start flag is on. Each frame it slides the road forward
- * along z and spins the wheel part's colorable children around their x axis.
+ * along z and spins the current wheel's corners around their x axis.
  */
 using UnityEngine;
 
@@ -31,8 +31,8 @@ public class wheel_rotation : MonoBehaviour
             road.position = new Vector3(road.position.x, road.position.y, road.position.z + 10 * Time.deltaTime);
             road.gameObject.SetActive(true);
 
-            foreach (Transform wheel in bottom_right_part_category_panel.parts
-                .Find(item => item.part_category == "wheel").part_asset.Find("colorable"))
+            foreach (Transform wheel in partController.Parts
+                .Find(item => item.partCategory == "wheel").partAsset)
             {
                 wheel.GetComponent<Transform>().transform.Rotate(Vector3.right * rotation * Time.deltaTime);
             }

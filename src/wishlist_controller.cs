@@ -16,14 +16,14 @@ public class wishlist_controller : MonoBehaviour
     /// methods.
     /// </summary>
     public static RectTransform recttransform;
-    public static List<part> wish_list_part;
+    public static List<Part> wish_list_part;
     public static Text price_label;
     public static int Price;
 
     public wishlist_controller(Transform newPanel)
     {
         price_label = newUIscript.price_label_;
-        wish_list_part = new List<part>();
+        wish_list_part = new List<Part>();
         recttransform = newPanel.transform.GetChild(0).GetComponent<RectTransform>();
     }
 
@@ -45,11 +45,11 @@ public class wishlist_controller : MonoBehaviour
         {
             // Each listed part is activated on every refresh, so the model shows all wish-list
             // parts after a redraw.
-            part.activate_part();
+            part.activatePart();
             Price += part.price;
             price_label.text = GetThousandCommaText(Price.ToString());
             GameObject panel_1 = new GameObject();
-            panel_1.name = part.part_name;
+            panel_1.name = part.partName;
             panel_1.AddComponent<RectTransform>();
             panel_1.transform.SetParent(recttransform);
             // Layout settings are reapplied for each row; they left-align the rows with 20 units
@@ -71,8 +71,8 @@ public class wishlist_controller : MonoBehaviour
             image_part.AddComponent<Image>();
 
             // The part sprite is loaded from newUIscript's asset bundle by part name.
-            image_part.GetComponent<Image>().sprite = newUIscript.assetbundle.LoadAsset<Sprite>(part.part_name);
-            Debug.Log(part.part_name);
+            image_part.GetComponent<Image>().sprite = newUIscript.assetbundle.LoadAsset<Sprite>(part.partName);
+            Debug.Log(part.partName);
             image_part.GetComponent<RectTransform>().anchoredPosition = new Vector2(-35, 0);
             image_part.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             image_part.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
@@ -106,15 +106,15 @@ public class wishlist_controller : MonoBehaviour
             x_button.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             x_button.GetComponent<RectTransform>().sizeDelta = new Vector2(15, 15);
             // Removing a row hides the part, activates the first part in
-            // bottom_right_part_category_panel.parts with the same category, removes it from the
+            // partController.Parts with the same category, removes it from the
             // list and calls refresh, which rebuilds every row and listener.
             x_button.GetComponent<Button>().onClick.AddListener(() =>
             {
-                part.inactivate_part();
+                part.inactivatePart();
 
-                bottom_right_part_category_panel.parts
-                    .Find(item => item.part_category == part.part_category)
-                    .activate_part();
+                partController.Parts
+                    .Find(item => item.partCategory == part.partCategory)
+                    .activatePart();
 
                 wish_list_part.Remove(part);
                 refresh();

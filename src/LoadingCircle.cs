@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LoadingCircle : MonoBehaviour
+{
+    public void start()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void end()
+    {
+        gameObject.SetActive(false);
+    }
+}
