@@ -2,6 +2,8 @@ using Xunit;
 
 public class LaunchTests
 {
+    const string Demo = " email=demo.user@example.com login_method=naver";
+
     [Fact]
     public void NewSceneOpensTheCarWithPricedPartsAndWheels()
     {
@@ -12,5 +14,35 @@ public class LaunchTests
         Assert.Contains("frontbumper:2", output);
         Assert.Contains("wheel_mesh18 Button RawImage:wheel_mesh18.png", output);
         Assert.Contains("part_frontbumper_aero (inactive) Renderer:default pos(0,0.45,2.15)\n    colorable Renderer:white", output);
+    }
+
+    [Fact]
+    public void LoadSceneAppliesTheSavedDesign()
+    {
+        string output = App.Run("scene=load_scene scene_number=" + App.SaveElentra + " car_name=elentra" + Demo,
+            "wait 150", "show WishList", "show SuspensionSlider", "show elentra/normal_hood");
+        Assert.Contains("8:level", output);
+        Assert.Contains("part_muffler_dual Image:-", output);
+        Assert.Contains("PriceLabel Text:\"570,000\"", output);
+        Assert.Contains("SuspensionSlider Slider:0.1", output);
+        Assert.Contains("normal_hood Renderer:default pos(0,1.05,1.45)\n  colorable Renderer:ColorPickerMat", output);
+    }
+
+    [Fact]
+    public void DebugPickOpensThatCarWithoutLaunchExtras()
+    {
+        string output = App.Run("debug", "call DebugScript.selectCar kestrel", "wait 150", "show MainCanvas/PartRightPanel/led");
+        Assert.Contains("8:level", output);
+        Assert.Contains("Image:part_led_blue", output);
+    }
+
+    [Theory]
+    [InlineData("call MainScript.exit")]
+    [InlineData("key Escape")]
+    public void ExitHandsTheAppBack(string input)
+    {
+        string output = App.New("elentra", "wait 150", input, "wait 5", "show MainCanvas");
+        Assert.Contains("UnityPlayerActivity.menuClicked", output);
+        Assert.DoesNotContain("MainCanvas Canvas:on", output);
     }
 }
