@@ -112,7 +112,9 @@ public static class CarScene
             colorSlots.Add(UiButton(slot, colorGrid.transform).gameObject);
         }
         GameObject wheelDetail = Ui("WheelDetail", main);
-        GameObject wheelGrid = Ui("WheelDetailGrid", wheelDetail.transform);
+        GameObject wheelDetail2 = Ui("WheelDetail2Panel", main);
+        wheelDetail2.SetActive(false);
+        GameObject wheelGrid = Ui("WheelDetailGrid", wheelDetail2.transform);
         foreach (string wheelPart in wheelParts)
         {
             UiButton(wheelPart, wheelGrid.transform);
@@ -127,8 +129,6 @@ public static class CarScene
         GameObject wheelCategoryLayout = Ui("WheelCategoryLayout", wheelPanel.transform);
         GameObject wheelListLayout = Ui("WheelListLayout", wheelPanel.transform);
         wheelPanel.SetActive(false);
-        GameObject wheelDetail2 = Ui("WheelDetail2Panel", main);
-        wheelDetail2.SetActive(false);
 
         GameObject loadingCircle = Ui("LoadingCircle", main);
         LoadingCircle circle = loadingCircle.AddComponent<LoadingCircle>();
@@ -185,7 +185,6 @@ public static class CarScene
         info.rightText = UiText("RightText", info.transform);
         PlayerMoveController mover = Ui("PlayerMove", movingCanvas.transform).AddComponent<PlayerMoveController>();
         mover.leftController = leftTouch;
-        mover.rightController = rightTouch;
 
         LoadingCanvas loadingCanvas = UiCanvas<LoadingCanvas>("LoadingCanvas");
         loadingCanvas.textLoading = UiText("LoadingText", loadingCanvas.transform);
@@ -287,6 +286,7 @@ public static class CarScene
         partController.ColorDetail = colorDetail.transform;
         partController.Inready = inready;
         partController.PaenlChangeShader = changeShader;
+        partController.changeShader = true;
 
         assetController.ImageLightOn = lightOn;
         assetController.ImageLightOff = lightOff;

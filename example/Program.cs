@@ -83,7 +83,7 @@ public static class Program
         switch (words[0])
         {
             case "click":
-                GameObject target = Resolve(rest);
+                GameObject target = Resolve(rest, true);
                 if (target == null)
                 {
                     Console.WriteLine("no object " + rest);
@@ -100,9 +100,13 @@ public static class Program
                 {
                     field.GetComponent<Slider>().value = float.Parse(value, CultureInfo.InvariantCulture);
                 }
-                else
+                else if (field.GetComponent<InputField>() != null)
                 {
                     field.GetComponent<InputField>().text = value;
+                }
+                else
+                {
+                    field.GetComponent<Text>().text = value;
                 }
                 break;
             case "key":
@@ -143,11 +147,16 @@ public static class Program
     }
 
     // A path of names from anywhere in the scene; "#i" is the i-th child, ".." the parent. The first name
-    // may also be the sprite an Image shows, as the user sees a part's button by its picture.
-    static GameObject Resolve(string path)
+    // may also be the sprite an Image shows, as the user sees a part's button by its picture (for a click, the
+    // button showing it comes before a car part of that name).
+    static GameObject Resolve(string path, bool click = false)
     {
         string[] segments = path.Split('/');
-        GameObject current = EngineHost.Find(segments[0]) ?? FindBySprite(segments[0]);
+        GameObject current = EngineHost.Find(segments[0]);
+        if (current == null || click && current.GetComponent<Button>() == null)
+        {
+            current = FindBySprite(segments[0]) ?? current;
+        }
         for (int i = 1; i < segments.Length && current != null; i++)
         {
             Transform t = current.transform;

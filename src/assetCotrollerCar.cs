@@ -130,6 +130,8 @@ public class assetCotrollerCar : basicScript
 
         Destroy(assetbundlePrefab);
         assetbundle.Unload(true);
+        // The new car is built unraised, so a save's suspension is applied from zero.
+        sliderValue = 0;
     }
 
     private IEnumerator instantiateCar()
@@ -137,6 +139,14 @@ public class assetCotrollerCar : basicScript
         if (MainScript.LoadAssetbundle_again)
         {
             destroyPanelData();
+            // A save of the other car needs that car's record before its bundle is loaded.
+            if (carData.carName != user.CarName)
+            {
+                Hashtable carParam = new Hashtable();
+                carParam.Add("car_name", user.CarName);
+                yield return StartCoroutine(new restClient().requestCar((str) => level3.CarData = new JSONObject(str), "car/get_car", carParam));
+                carData.init(level3.CarData);
+            }
         }
 
         string url = "http://" + carData.fileUrl;

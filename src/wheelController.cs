@@ -97,7 +97,7 @@ public class wheelController : MonoBehaviour
     {
         wheelPositions.Clear();
         wheelScales.Clear();
-        foreach (Part wheel in partController.Parts.FindAll(item => item.partCategory == "wheel"))
+        foreach (Part wheel in partController.Parts.FindAll(item => item.partCategory == "wheel" && item.head))
         {
             foreach (Transform corner in wheel.partAsset)
             {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class PlayerMoveController : MonoBehaviour {
     public SimpleTouchController leftController;
-    public SimpleTouchController rightController;
     public float speedMovements = 5f;
     public float speedContinuousLook = 100f;
     Transform target;
@@ -15,12 +14,8 @@ public class PlayerMoveController : MonoBehaviour {
 
     void Update() {
         if (target == null) return;
-        if (leftController != null) {
-            Vector2 move = leftController.GetTouchPosition;
-            target.position += new Vector3(move.x, 0, move.y) * speedMovements * Time.deltaTime;
-        }
-        if (rightController != null) {
-            target.Rotate(Vector3.up * rightController.GetTouchPosition.x * speedContinuousLook * Time.deltaTime);
-        }
+        Vector2 touch = leftController.GetTouchPosition;
+        target.position += new Vector3(0, 0, touch.y) * speedMovements * Time.deltaTime;
+        target.Rotate(Vector3.up * touch.x * speedContinuousLook * Time.deltaTime);
     }
 }

@@ -156,7 +156,16 @@ namespace UnityEngine {
                 }
             }
             var p = g.tf.position;
-            if (!(g.tf is RectTransform) && (p.x != 0 || p.y != 0 || p.z != 0)) sb.Append(" pos(").Append(F(p.x)).Append(',').Append(F(p.y)).Append(',').Append(F(p.z)).Append(')');
+            if (g.tf is RectTransform rt) {
+                var a = rt.anchoredPosition;
+                if (a.x != 0 || a.y != 0) sb.Append(" at(").Append(F(a.x)).Append(',').Append(F(a.y)).Append(')');
+                p = rt.localPosition;
+            }
+            if (p.x != 0 || p.y != 0 || p.z != 0) sb.Append(" pos(").Append(F(p.x)).Append(',').Append(F(p.y)).Append(',').Append(F(p.z)).Append(')');
+            var e = g.tf.eulerAngles;
+            if (e.x != 0 || e.y != 0 || e.z != 0) sb.Append(" rot(").Append(F(e.x)).Append(',').Append(F(e.y)).Append(',').Append(F(e.z)).Append(')');
+            var s = g.tf.localScale;
+            if (s.x != 1 || s.y != 1) sb.Append(" scale(").Append(F(s.x)).Append(',').Append(F(s.y)).Append(')');
             sb.Append('\n');
             foreach (var child in g.tf.children) DumpTo(sb, child.go, depth + 1);
         }

@@ -204,9 +204,6 @@ public class GameServer {
         }
         decimal total = 0;
         foreach (JsonObject part in save["parts"].AsArray().OfType<JsonObject>()) {
-            if (!part.ContainsKey("material")) {
-                part["material"] = Str(part["colorable1Mat"]);
-            }
             decimal.TryParse(Str(part["price"]), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal price);
             total += price;
         }
