@@ -54,10 +54,6 @@ public static class Program
                 {
                     wait = Apply(line);
                 }
-                if (wait == 0 && lines.IsCompleted)
-                {
-                    break;
-                }
             }
             EngineHost.RunFrame();
             foreach (KeyCode key in heldKeys)
@@ -65,6 +61,10 @@ public static class Program
                 Input.SetKey(key, false);
             }
             heldKeys.Clear();
+            if (wait == 0 && lines.IsCompleted)
+            {
+                break;
+            }
             Thread.Sleep(16);
         }
         return 0;

@@ -56,6 +56,18 @@ public static class App
         return Run("scene=new_scene email=demo.user@example.com login_method=naver car_name=" + car, input);
     }
 
+    // Each text must appear after the one before it: the shows print in the order they were typed.
+    public static void InOrder(string output, params string[] texts)
+    {
+        int at = 0;
+        foreach (string text in texts)
+        {
+            int i = output.IndexOf(text, at, StringComparison.Ordinal);
+            Assert.True(i >= 0, "missing in order: " + text + "\n" + output);
+            at = i + text.Length;
+        }
+    }
+
     public static string Post(string route, string json)
     {
         using HttpClient client = new HttpClient();

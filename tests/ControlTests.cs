@@ -2,24 +2,13 @@ using Xunit;
 
 public class ControlTests
 {
-    static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            int found = output.IndexOf(part, at, System.StringComparison.Ordinal);
-            Assert.True(found >= 0, "missing in order: " + part + "\n" + output);
-            at = found + part.Length;
-        }
-    }
-
     [Fact]
     public void WheelIsDownloadedFittedReplacedPaintedAndTurned()
     {
         string output = App.New("elentra", "wait 150", "click wheel", "click ColorButton", "click sport", "show WishList", "show WheelPanel",
             "click wheel_mesh18", "show LoadingCircle", "wait 2", "show LoadingCircle", "click wheel_sport5", "wait 2",
             "click rim", "click ColorRightPanel/wheel/gold", "call MainScript.Test", "wait 3", "show elentra");
-        InOrder(output, "WishList (inactive)", "WheelPanel\n", "    sport\n      wheel_sport5 Button", "LoadingCircle\n", "LoadingCircle (inactive)\n");
+        App.InOrder(output, "WishList (inactive)", "WheelPanel\n", "    sport\n      wheel_sport5 Button", "LoadingCircle\n", "LoadingCircle (inactive)\n");
         string car = output.Substring(output.LastIndexOf("elentra Renderer"));
         Assert.DoesNotContain("wheel_elentra16", car);
         Assert.DoesNotContain("wheel_mesh18", car);
@@ -49,7 +38,7 @@ public class ControlTests
     {
         string output = App.New("elentra", "wait 150", "call assetCotrollerCar.FlareOn", "show elentra/normal_flare", "show LightOn", "show LightOff",
             "call assetCotrollerCar.FlareOff", "show elentra/part_flare_projector", "show LightOn", "show LightOff");
-        InOrder(output, "headlight_L Renderer:default (Instance) emission", "LightOn Image:-\nLightOff Image:- off\n",
+        App.InOrder(output, "headlight_L Renderer:default (Instance) emission", "LightOn Image:-\nLightOff Image:- off\n",
             "part_flare_projector (inactive) Renderer:default\n  headlight_L Renderer:default (Instance) pos(", "LightOn Image:- off\nLightOff Image:-\n");
     }
 
@@ -64,7 +53,7 @@ public class ControlTests
             "call CanvasManager.showMovingCanvas", "show DebugCanvas", "show MovingCanvas",
             "call CanvasManager.showConnectionErrorCanvas", "show MovingCanvas", "show ConnectionErrorCanvas",
             "call CanvasManager.showDebugCanvas", "show ConnectionErrorCanvas", "show DebugCanvas");
-        InOrder(output, "WishList (inactive)", "BottomPanel at(0,-48)", "WishList\n",
+        App.InOrder(output, "WishList (inactive)", "BottomPanel at(0,-48)", "WishList\n",
             "MufflerControlCanvas Canvas:off", "SuspensionCanvas Canvas:on", "SuspensionCanvas Canvas:off", "WheelDetail2Panel\n",
             "WheelDetail2Panel (inactive)", "MufflerControlCanvas Canvas:on",
             "DebugCanvas Canvas:off", "MovingCanvas Canvas:on", "MovingCanvas Canvas:off", "ConnectionErrorCanvas Canvas:on",
@@ -77,7 +66,7 @@ public class ControlTests
         string output = App.New("elentra", "wait 150", "click hood", "click part_hood_carbon/../#1", "wait 50", "show PartImageCanvas", "wait 10", "show Inready",
             "scroll 1", "wait 1", "show PartImage", "scroll 10", "wait 1", "show PartImage", "scroll -10", "wait 1", "show PartImage",
             "call partController.offPartImg", "show PartImageCanvas", "show MainCanvas");
-        InOrder(output, "PartImageCanvas Canvas:on\n  PartImage RawImage:- scale(0.3,0.3)\n  Inready Image:-\n", "Inready Image:- off",
+        App.InOrder(output, "PartImageCanvas Canvas:on\n  PartImage RawImage:- scale(0.3,0.3)\n  Inready Image:-\n", "Inready Image:- off",
             "scale(0.633,0.633)", "scale(2,2)", "scale(0.3,0.3)", "PartImageCanvas Canvas:off", "MainCanvas Canvas:on");
     }
 
@@ -86,7 +75,7 @@ public class ControlTests
     {
         string output = App.New("elentra", "wait 150", "show Road", "call wheel_rotation.toogle", "call MovingCanvas.rotate", "wait 3",
             "show Road", "show elentra/wheel_elentra16/FrontL", "call wheel_rotation.toogle", "wait 3", "show Road", "show elentra/wheel_elentra16/FrontL");
-        InOrder(output, "Road (inactive)\n", "Road pos(0,0,0.667)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(66.667,0,0)\n  rim Renderer:default pos(-0.78,0.33,1.32)\n",
+        App.InOrder(output, "Road (inactive)\n", "Road pos(0,0,0.667)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(66.667,0,0)\n  rim Renderer:default pos(-0.78,0.33,1.32)\n",
             "Road pos(0,0,0.667)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(66.667,0,0)\n");
     }
 
@@ -95,7 +84,7 @@ public class ControlTests
     {
         string output = App.New("elentra", "wait 150", "touch left 0.5 1", "touch right 1 0", "wait 10", "show InfoTouches", "show elentra",
             "release left", "wait 2", "show InfoTouches/LeftText", "show elentra/CarShadow");
-        InOrder(output, "LeftText Text:\"Left Touch:\\nx: 0.5\\ny: 1\"\n  RightText Text:\"Right Touch:\\nx: 1\\ny: 0\"",
+        App.InOrder(output, "LeftText Text:\"Left Touch:\\nx: 0.5\\ny: 1\"\n  RightText Text:\"Right Touch:\\nx: 1\\ny: 0\"",
             "elentra Renderer:default pos(0,0,0.917) rot(0,9.167,0)", "LeftText Text:\"Left Touch:\\nx: 0\\ny: 0\"",
             "CarShadow Renderer:default pos(0,0.01,0.917)");
     }

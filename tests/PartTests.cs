@@ -5,18 +5,6 @@ using Xunit;
 
 public class PartTests
 {
-    // Each text must appear after the one before it: the shows print in the order they were typed.
-    static void InOrder(string output, params string[] texts)
-    {
-        int at = 0;
-        foreach (string text in texts)
-        {
-            int i = output.IndexOf(text, at, StringComparison.Ordinal);
-            Assert.True(i >= 0, "missing after " + at + ": " + text);
-            at = i + text.Length;
-        }
-    }
-
     [Fact]
     public void PickingPartsShowsThemHidesTheOthersAndSwitchesTheGrill()
     {
@@ -29,7 +17,7 @@ public class PartTests
             "click hood", "click part_hood_carbon", "show elentra/part_hood_carbon",
             "click normal_hood_button", "show elentra/part_hood_carbon",
             "click muffler", "show MufflerControlCanvas");
-        InOrder(output, "\nfrontbumper\n  normal_frontbumper_button",
+        App.InOrder(output, "\nfrontbumper\n  normal_frontbumper_button",
             "normal_frontbumper (inactive)", "\npart_frontbumper_sport Renderer", "normal_grill (inactive)",
             "part_price Text:\"350,000\"", "PriceLabel Text:\"350,000\"",
             "\nnormal_grill Renderer",
@@ -45,7 +33,7 @@ public class PartTests
             "click hood", "click part_hood_carbon/../#2", "click muffler", "click part_muffler_dual/../#2",
             "show WishList", "show elentra/normal_hood",
             "click WishListLayout/#0/x_button", "wait 1", "show WishList", "show elentra/part_hood_carbon", "show elentra/normal_hood");
-        InOrder(output, "part_hood_carbon Image", "\"280,000\"", "part_muffler_dual Image", "\"220,000\"",
+        App.InOrder(output, "part_hood_carbon Image", "\"280,000\"", "part_muffler_dual Image", "\"220,000\"",
             "PriceLabel Text:\"500,000\"", "normal_hood (inactive)",
             "WishListLayout\n    part_muffler_dual", "PriceLabel Text:\"220,000\"",
             "part_hood_carbon (inactive)", "\nnormal_hood Renderer");
@@ -65,7 +53,7 @@ public class PartTests
             "call partController.ChangeShader_toggle", "show ChangeShaderPanel",
             "call partController.ChangeShader_toggle", "show ChangeShaderPanel",
             "call select_tune.show_confirm_save", "set Edittext_slotname part-colours", "call select_tune.save_step1_ok", "wait 30");
-        InOrder(output, "\nall\n", "colorable Renderer:red",
+        App.InOrder(output, "\nall\n", "colorable Renderer:red",
             "ColorDetail\n", "3 Image:- Button\n",
             "colorable Renderer:red", "colorable2 Renderer:blue", "colorable3 Renderer:red",
             "\nalpha\n", "colorable Renderer:orange",

@@ -9,18 +9,6 @@ public class SaveTests
 
     static string[] With(params string[] lines) => TwoParts.Concat(lines).ToArray();
 
-    // Each text must appear after the one before it: the shows print in the order they were typed.
-    static void InOrder(string output, params string[] texts)
-    {
-        int at = 0;
-        foreach (string text in texts)
-        {
-            int i = output.IndexOf(text, at, StringComparison.Ordinal);
-            Assert.True(i >= 0, "missing after " + at + ": " + text);
-            at = i + text.Length;
-        }
-    }
-
     static JsonArray Saves(string email) => JsonNode.Parse(App.Post("save/load_save", "{\"email\":\"" + email + "\"}")).AsArray();
 
     [Fact]
@@ -35,7 +23,7 @@ public class SaveTests
             "set Edittext_slotname " + slot, "call select_tune.save_step1_ok", "wait 2", "show confirm_save", "show Vetical_savedata",
             "wait 180", "show confirm_save",
             "call select_tune.show_confirm_exit", "show SaveCanvas");
-        InOrder(output, "SaveCanvas Canvas:on", "GridLayout_0", "Panel_part_frontbumper_sport", "Label_price Text:\"350,000\"",
+        App.InOrder(output, "SaveCanvas Canvas:on", "GridLayout_0", "Panel_part_frontbumper_sport", "Label_price Text:\"350,000\"",
             "Panel_part_hood_carbon", "Label_price Text:\"280,000\"", "Label_PartCount Text:\"총 2개 부품\"", "Label_TotalPrice Text:\"630,000\"",
             // an empty name is ignored
             "confirm_save\n  confirm_save_step_1\n    Edittext_slotname\n  confirm_save_step_2 (inactive)",
@@ -66,7 +54,7 @@ public class SaveTests
             "call select_tune.show_confirm_buy", "call select_tune.nearest_toggle", "call select_tune.buy_step1_ok", "show confirm_buy",
             "set Text_email  ", "call select_tune.buy_step2_ok", "show confirm_buy",
             "call select_tune.buy_step1_ok", "call select_tune.buy_step2_ok", "wait 2", "show confirm_buy");
-        InOrder(output, "confirm_buy (inactive)\n",
+        App.InOrder(output, "confirm_buy (inactive)\n",
             "confirm_buy\n", "confirm_buy_step_2\n    Text_placeholder Text:\"demo.user@example.com\"\n    Text_email Text:\"demo.user@example.com\"",
             // an empty email is refused: still at the email step
             "confirm_buy\n", "confirm_buy_step_2\n", "Text_email Text:\"\"\n  confirm_buy_step_3 (inactive)",
@@ -86,7 +74,7 @@ public class SaveTests
             "show elentra/normal_frontbumper", "show elentra/part_frontbumper_sport",
             "click Panel_part_hood_carbon/Button_magnify", "wait 2", "show WishList", "show elentra/part_hood_carbon",
             "call select_tune.show_confirm_exit", "call select_tune.exit_step1_ok", "wait 1", "show SaveCanvas"));
-        InOrder(output, "confirm_exit\n  confirm_exit_step_1\n", "SaveCanvas Canvas:on", "confirm_exit (inactive)",
+        App.InOrder(output, "confirm_exit\n  confirm_exit_step_1\n", "SaveCanvas Canvas:on", "confirm_exit (inactive)",
             "Panel_scroll_snap\n  GridLayout_0\n    Panel_part_hood_carbon\n", "Label_PartCount Text:\"총 1개 부품\"",
             "WishListLayout\n    part_hood_carbon", "PriceLabel Text:\"280,000\"",
             "normal_frontbumper Renderer", "part_frontbumper_sport (inactive)",
@@ -102,7 +90,7 @@ public class SaveTests
             "wait 20", "show MyPagePanel", "call MyPageCanvas.show_savedata", "show MyPagePanel", "call MyPageCanvas.show_faq",
             "show MyPagePanel", "tap", "wait 30", "show MyPagePanel", "call MyPageCanvas.toggle_canvas", "wait 30", "show MyPagePanel");
         string[] panels = output.Split("MyPagePanel").Skip(1).ToArray();
-        InOrder(output, "MyPagePanel pos(-720,540,0)", "Static0 RawImage:profile.png", "ProfileText Text:\"아이디\\nDemo User\"",
+        App.InOrder(output, "MyPagePanel pos(-720,540,0)", "Static0 RawImage:profile.png", "ProfileText Text:\"아이디\\nDemo User\"",
             "Save3 at(0,340.2)", "Save4 at(", "scale(1.8,1.8)",
             "Text_name Text:\"street\"", "Text_date Text:\"2024-05-01 10:30\"", "Text_Count Text:\"총 2개 부품\"",
             "Text_TotalPrice Text:\"570,000\"", "Text_Parts Text:\"part_frontbumper_sport:350,000\\npart_muffler_dual:220,000\\n\"",
@@ -126,7 +114,7 @@ public class SaveTests
         string output = App.New("elentra", "wait 150", "set SuspensionSlider 0.2", "call assetCotrollerCar.SliderButton",
             "click Vetical_savedata/#0/Button_load", "wait 120", "show WishList", "show SuspensionSlider", "show elentra/normal_hood",
             "click Vetical_savedata/#1/Button_load", "wait 120", "show WishList", "show SuspensionSlider", "show kestrel");
-        InOrder(output, "part_frontbumper_sport Image", "part_muffler_dual Image", "PriceLabel Text:\"570,000\"", "SuspensionSlider Slider:0.1",
+        App.InOrder(output, "part_frontbumper_sport Image", "part_muffler_dual Image", "PriceLabel Text:\"570,000\"", "SuspensionSlider Slider:0.1",
             "normal_hood Renderer:default pos(0,1.05,1.45)\n  colorable Renderer:ColorPickerMat rgb(0.8,0.1,0.1)",
             "part_frontbumper_widebody Image", "part_led_blue Image", "PriceLabel Text:\"565,000\"", "SuspensionSlider Slider:-0.05",
             "kestrel Renderer", "part_frontbumper_widebody Renderer:red pos(0,0.4,2.3)", "normal_spoiler Renderer:default pos(0,1.05,-2.25)\n    colorable Renderer:ColorPickerMat rgb(0,0,0)");
