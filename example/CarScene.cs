@@ -8,6 +8,8 @@ public static class CarScene
 {
     public static readonly string[] partCategories = { "frontbumper", "rearbumper", "hood", "spoiler", "muffler", "brake", "grill", "tint", "led", "flare", "wheel" };
     public static readonly string[] wheelParts = { "rim", "tire" };
+    // level1's inspector fields Debug and CarName: the car to open in debug mode, or null.
+    public static string debugCar;
 
     static GameObject Ui(string name, Transform parent)
     {
@@ -302,6 +304,8 @@ public static class CarScene
         assetController.WheelController = wheelController;
 
         level1.text = UiText("Level1Text", loadingCanvas.transform);
+        level1.Debug = debugCar != null;
+        level1.CarName = debugCar;
         level3.canvasManager = canvasManager;
         level3.AssetControllerCar = assetController;
 

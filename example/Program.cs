@@ -25,6 +25,7 @@ public static class Program
                 extras[arg.Substring(0, split)] = arg.Substring(split + 1);
             }
         }
+        extras.TryGetValue("level1.Debug", out CarScene.debugCar);
         EngineHost.RegisterScene("CarScene", CarScene.Build);
         EngineHost.RegisterScene("DebugScene", CarScene.BuildDebugScene);
         com.unity3d.player.UnityPlayer.currentActivity = new UnityPlayerActivity(extras);
