@@ -49,12 +49,9 @@ public static class Program
             {
                 wait--;
             }
-            else
+            else if (lines.TryTake(out string line))
             {
-                while (wait == 0 && lines.TryTake(out string line))
-                {
-                    wait = Apply(line);
-                }
+                wait = Apply(line);
             }
             EngineHost.RunFrame();
             foreach (KeyCode key in heldKeys)

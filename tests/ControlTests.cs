@@ -13,10 +13,10 @@ public class ControlTests
         Assert.DoesNotContain("wheel_elentra16", car);
         Assert.DoesNotContain("wheel_mesh18", car);
         // Only the corners turn; the rims are painted, the tires are not.
-        Assert.Contains("  wheel_sport5 Renderer:default\n    FrontL Renderer:default pos(-0.78,0.33,1.32) rot(66.667,0,0)\n"
+        Assert.Contains("  wheel_sport5 Renderer:default\n    FrontL Renderer:default pos(-0.78,0.33,1.32) rot(83.333,0,0)\n"
             + "      rim Renderer:default pos(-0.78,0.33,1.32)\n        colorable Renderer:gold pos(-0.78,0.33,1.32)\n"
             + "      tire Renderer:default pos(-0.78,0.33,1.32)\n", car);
-        Assert.Contains("    RearR Renderer:default pos(0.78,0.33,-1.28) rot(66.667,0,0)\n", car);
+        Assert.Contains("    RearR Renderer:default pos(0.78,0.33,-1.28) rot(83.333,0,0)\n", car);
     }
 
     [Fact]
@@ -74,9 +74,9 @@ public class ControlTests
     public void DrivePreviewSlidesRoadAndSpinsWheelUntilOff()
     {
         string output = App.New("elentra", "wait 150", "show Road", "call wheel_rotation.toogle", "call MovingCanvas.rotate", "wait 3",
-            "show Road", "show elentra/wheel_elentra16/FrontL", "call wheel_rotation.toogle", "wait 3", "show Road", "show elentra/wheel_elentra16/FrontL");
-        App.InOrder(output, "Road (inactive)\n", "Road pos(0,0,0.667)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(66.667,0,0)\n  rim Renderer:default pos(-0.78,0.33,1.32)\n",
-            "Road pos(0,0,0.667)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(66.667,0,0)\n");
+            "call wheel_rotation.toogle", "show Road", "show elentra/wheel_elentra16/FrontL", "wait 3", "show Road", "show elentra/wheel_elentra16/FrontL");
+        App.InOrder(output, "Road (inactive)\n", "Road pos(0,0,1)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(100,0,0)\n  rim Renderer:default pos(-0.78,0.33,1.32)\n",
+            "Road pos(0,0,1)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(100,0,0)\n");
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class ControlTests
         string output = App.New("elentra", "wait 150", "touch left 0.5 1", "touch right 1 0", "wait 10", "show InfoTouches", "show elentra",
             "release left", "wait 2", "show InfoTouches/LeftText", "show elentra/CarShadow");
         App.InOrder(output, "LeftText Text:\"Left Touch:\\nx: 0.5\\ny: 1\"\n  RightText Text:\"Right Touch:\\nx: 1\\ny: 0\"",
-            "elentra Renderer:default pos(0,0,0.917) rot(0,9.167,0)", "LeftText Text:\"Left Touch:\\nx: 0\\ny: 0\"",
-            "CarShadow Renderer:default pos(0,0.01,0.917)");
+            "elentra Renderer:default pos(0,0,1.167) rot(0,11.667,0)", "LeftText Text:\"Left Touch:\\nx: 0\\ny: 0\"",
+            "CarShadow Renderer:default pos(0,0.01,1.25)");
     }
 }
