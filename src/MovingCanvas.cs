@@ -17,6 +17,7 @@ public class MovingCanvas : basicCanvas
 
 	public void rotate() {
 		Debug.Log ("go");
+		this.WheelRotationController.toogle ();
 
 	}
 }

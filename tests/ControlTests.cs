@@ -73,7 +73,7 @@ public class ControlTests
     [Fact]
     public void DrivePreviewSlidesRoadAndSpinsWheelUntilOff()
     {
-        string output = App.New("elentra", "wait 150", "show Road", "call wheel_rotation.toogle", "call MovingCanvas.rotate", "wait 3",
+        string output = App.New("elentra", "wait 150", "show Road", "call MovingCanvas.rotate", "wait 4",
             "call wheel_rotation.toogle", "show Road", "show elentra/wheel_elentra16/FrontL", "wait 3", "show Road", "show elentra/wheel_elentra16/FrontL");
         App.InOrder(output, "Road (inactive)\n", "Road pos(0,0,1)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(100,0,0)\n  rim Renderer:default pos(-0.78,0.33,1.32)\n",
             "Road pos(0,0,1)\nFrontL Renderer:default pos(-0.78,0.33,1.32) rot(100,0,0)\n");

@@ -285,24 +285,12 @@ namespace UnityEngine {
         }
 
         internal static Object Instantiate(Object original) {
-            if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            switch (original) {
-                case GameObject g:
-                    var clone = CloneTree(g, null);
-                    clone.name = g.name + "(Clone)";
-                    AddRoot(clone);
-                    RegisterTree(clone);
-                    return clone;
-                case Component c when c.go != null:
-                    var copy = (GameObject)Instantiate(c.go);
-                    return copy.components[c.go.components.IndexOf(c)];
-                case Material m:
-                    return new Material(m) { name = m.name + "(Clone)" };
-                default:
-                    var o = original.CloneShallow();
-                    o.name = original.name + "(Clone)";
-                    return o;
-            }
+            if (!(original is GameObject g)) throw new ArgumentException("The Object you want to instantiate is null.");
+            var clone = CloneTree(g, null);
+            clone.name = g.name + "(Clone)";
+            AddRoot(clone);
+            RegisterTree(clone);
+            return clone;
         }
 
         static GameObject CloneTree(GameObject src, Transform parent) {
