@@ -128,6 +128,16 @@ public class assetCotrollerCar : basicScript
             Destroy(child.gameObject);
         }
 
+        foreach (Transform category in GameObject.FindGameObjectWithTag("partCategoryGridLayout").transform)
+            foreach (Transform badge in category)
+                Destroy(badge.gameObject);
+
+        foreach (Transform t in WheelController.categoryLayout)
+            Destroy(t.gameObject);
+        foreach (Transform t in WheelController.panelLayout)
+            Destroy(t.gameObject);
+        WheelController.wheelCategoryPanels.Clear();
+
         Destroy(assetbundlePrefab);
         assetbundle.Unload(true);
         // The new car is built unraised, so a save's suspension is applied from zero.
@@ -270,6 +280,8 @@ public class assetCotrollerCar : basicScript
                     foreach (Renderer renderer in p.partAsset.GetComponentsInChildren<Renderer>())
                         renderer.material = material;
 
+                    foreach (Part item in partController.Parts.FindAll(item => item.partCategory == p.partCategory && item.head == true))
+                        item.inactivatePart();
                     WishListController.wishListPart.Add(p);
                 }
 
@@ -323,6 +335,9 @@ public class assetCotrollerCar : basicScript
 
                 MainScript.LoadAssetbundle_again = false;
                 WishListController.refresh();
+                PartController.checkPartInsidePart();
+                PartController.WheelData = null;
+                PartController.Test();
 
                 _PlayerMoveController.setTransform();
             }
@@ -356,6 +371,8 @@ public class assetCotrollerCar : basicScript
                 for (int i = 0; i < SaveData["parts"].Count; i++)
                 {
                     Part p = partController.Parts.Find(item => item.partName == SaveData["parts"][i]["part_name"].str);
+                    foreach (Part item in partController.Parts.FindAll(item => item.partCategory == p.partCategory && item.head == true))
+                        item.inactivatePart();
                     WishListController.wishListPart.Add(p);
                 }
 
@@ -365,7 +382,7 @@ public class assetCotrollerCar : basicScript
                     {
                         Material mat = new Material(ColorPicker.mat);
 
-                        mat.SetColor("_BaseAlbedo", new Color(
+                        mat.SetColor("_Color", new Color(
                             float.Parse(SaveData["PartColors"][i]["R"].str, CultureInfo.InvariantCulture.NumberFormat),
                             float.Parse(SaveData["PartColors"][i]["G"].str, CultureInfo.InvariantCulture.NumberFormat),
                             float.Parse(SaveData["PartColors"][i]["B"].str, CultureInfo.InvariantCulture.NumberFormat)));
@@ -424,6 +441,7 @@ public class assetCotrollerCar : basicScript
 
                 MainScript.LoadAssetbundle_again = false;
                 WishListController.refresh();
+                PartController.checkPartInsidePart();
 
                 _PlayerMoveController.setTransform();
             }

@@ -367,7 +367,7 @@ public class partController : MonoBehaviour {
                 //이미지 호출
                 button2.GetComponent<Button>().onClick.AddListener(() => {
                     Debug.Log(part.imgUrl);
-                    StartCoroutine(getImg());
+                    StartCoroutine(getImg(part.imgUrl));
                 });
 
                 button2.AddComponent<Image>();
@@ -428,7 +428,7 @@ public class partController : MonoBehaviour {
             Debug.Log(part.partCategory+":error");
         }
     }
-    public IEnumerator getImg()
+    public IEnumerator getImg(string imgUrl = null)
     {
         MyLog.MyLogger.Log("show image");
         CVM.showPartImageCanvas();
@@ -436,6 +436,14 @@ public class partController : MonoBehaviour {
         Inready.enabled = true;
         InReadyshow = true;
         yield return true;
+        if (imgUrl == null) yield break;
+        Texture2D tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
+        using (WWW www = new WWW(imgUrl))
+        {
+            yield return www;
+            www.LoadImageIntoTexture(tex);
+            partImage.texture = tex;
+        }
     }
     float time = 1f;
     void Update()

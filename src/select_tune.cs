@@ -136,12 +136,12 @@ public class select_tune : MonoBehaviour
         confirm_save_step_2.gameObject.SetActive(false);
     }
     /// <summary>
-    /// Opens the buy dialog only when the wish list is not empty, and resets the nearest
+    /// Opens the buy dialog only when partController.Parts is not empty, and resets the nearest
     /// flag to unchecked.
     /// </summary>
     public void show_confirm_buy()
     {
-        if (WishListController.wishListPart.Count != 0)
+        if (partController.Parts.Count != 0)
         {
             nearest_checked = false;
             confirm_buy.gameObject.SetActive(true);

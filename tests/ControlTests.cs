@@ -14,7 +14,7 @@ public class ControlTests
         Assert.DoesNotContain("wheel_mesh18", car);
         // Only the corners turn; the rims are painted, the tires are not.
         Assert.Contains("  wheel_sport5 Renderer:default\n    FrontL Renderer:default pos(-0.78,0.33,1.32) rot(83.333,0,0)\n"
-            + "      rim Renderer:default pos(-0.78,0.33,1.32)\n        colorable Renderer:gold pos(-0.78,0.33,1.32)\n"
+            + "      rim Renderer:default pos(-0.78,0.33,1.32)\n        colorable Renderer:gold rgb(1,0.84,0) pos(-0.78,0.33,1.32)\n"
             + "      tire Renderer:default pos(-0.78,0.33,1.32)\n", car);
         Assert.Contains("    RearR Renderer:default pos(0.78,0.33,-1.28) rot(83.333,0,0)\n", car);
     }
@@ -61,13 +61,15 @@ public class ControlTests
     }
 
     [Fact]
-    public void PartImageShowsInReadyForASecondAndZoomsWithinLimits()
+    public void PartImageShowsThePartsPictureAndZoomsWithinLimits()
     {
         string output = App.New("elentra", "wait 150", "click hood", "click part_hood_carbon/../#1", "wait 50", "show PartImageCanvas", "wait 10", "show Inready",
             "scroll 1", "wait 1", "show PartImage", "scroll 10", "wait 1", "show PartImage", "scroll -10", "wait 1", "show PartImage",
-            "call partController.offPartImg", "show PartImageCanvas", "show MainCanvas");
-        App.InOrder(output, "PartImageCanvas Canvas:on\n  PartImage RawImage:- scale(0.3,0.3)\n  Inready Image:-\n", "Inready Image:- off",
-            "scale(0.633,0.633)", "scale(2,2)", "scale(0.3,0.3)", "PartImageCanvas Canvas:off", "MainCanvas Canvas:on");
+            "call partController.offPartImg", "show PartImageCanvas", "show MainCanvas",
+            "click frontbumper", "click part_frontbumper_sport/../#1", "wait 50", "show PartImage");
+        App.InOrder(output, "PartImageCanvas Canvas:on\n  PartImage RawImage:part_hood_carbon.png scale(0.3,0.3)\n  Inready Image:-\n", "Inready Image:- off",
+            "scale(0.633,0.633)", "scale(2,2)", "scale(0.3,0.3)", "PartImageCanvas Canvas:off\n  PartImage RawImage:- ", "MainCanvas Canvas:on",
+            "PartImage RawImage:part_frontbumper_sport.png");
     }
 
     [Fact]

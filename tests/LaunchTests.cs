@@ -20,12 +20,15 @@ public class LaunchTests
     public void LoadSceneAppliesTheSavedDesign()
     {
         string output = App.Run("scene=load_scene scene_number=" + App.SaveElentra + " car_name=elentra" + Demo,
-            "wait 150", "show WishList", "show SuspensionSlider", "show elentra/normal_hood");
+            "wait 150", "show WishList", "show SuspensionSlider", "show elentra/normal_hood", "show elentra/normal_frontbumper", "show elentra/normal_grill");
         Assert.Contains("8:level", output);
         Assert.Contains("part_muffler_dual Image:-", output);
         Assert.Contains("PriceLabel Text:\"570,000\"", output);
         Assert.Contains("SuspensionSlider Slider:0.1", output);
-        Assert.Contains("normal_hood Renderer:default pos(0,1.05,1.45)\n  colorable Renderer:ColorPickerMat", output);
+        Assert.Contains("normal_hood Renderer:default pos(0,1.05,1.45)\n  colorable Renderer:ColorPickerMat rgb(0.8,0.1,0.1)", output);
+        // the saved bumper in place of the normal one, and the grill it switches off
+        Assert.Contains("normal_frontbumper (inactive)", output);
+        Assert.Contains("normal_grill (inactive)", output);
     }
 
     [Fact]

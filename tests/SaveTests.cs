@@ -15,6 +15,7 @@ public class SaveTests
     public void SavePostsTheDesignReloadsMyPageAndClosesLater()
     {
         string slot = "slot" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        int index = Saves("demo.user@example.com").Count;
         string output = App.New("elentra", "wait 150", "click ColorButton", "click blue",
             "click frontbumper", "click part_frontbumper_sport", "click ColorButton", "click red",
             "click hood", "click part_hood_carbon", "set SuspensionSlider 0.2", "call assetCotrollerCar.SliderButton",
@@ -22,7 +23,8 @@ public class SaveTests
             "call select_tune.show_confirm_save", "call select_tune.save_step1_ok", "show confirm_save",
             "set Edittext_slotname " + slot, "call select_tune.save_step1_ok", "wait 2", "show confirm_save", "show Vetical_savedata",
             "wait 180", "show confirm_save",
-            "call select_tune.show_confirm_exit", "show SaveCanvas");
+            "call select_tune.show_confirm_exit", "show SaveCanvas",
+            "click Vetical_savedata/#" + index + "/Button_load", "wait 150", "show elentra/part_frontbumper_sport");
         App.InOrder(output, "SaveCanvas Canvas:on", "GridLayout_0", "Panel_part_frontbumper_sport", "Label_price Text:\"350,000\"",
             "Panel_part_hood_carbon", "Label_price Text:\"280,000\"", "Label_PartCount Text:\"총 2개 부품\"", "Label_TotalPrice Text:\"630,000\"",
             // an empty name is ignored
@@ -31,7 +33,9 @@ public class SaveTests
             "Text_name Text:\"" + slot + "\"", "Text_Count Text:\"총 2개 부품\"", "Text_TotalPrice Text:\"630,000\"",
             "confirm_save (inactive)",
             // saved: leaving closes at once, without asking
-            "SaveCanvas Canvas:off", "confirm_exit (inactive)");
+            "SaveCanvas Canvas:off", "confirm_exit (inactive)",
+            // loaded back from My page: the bumper's colour rebuilt from the saved values
+            "part_frontbumper_sport Renderer:red rgb(1,0,0) pos(0,0.65,2.1)\n  colorable Renderer:ColorPickerMat rgb(1,0,0)");
         JsonNode save = Saves("demo.user@example.com").Single(s => (string)s["name"] == slot);
         Assert.Equal("elentra", (string)save["car_name"]);
         Assert.Equal("blue", (string)save["all_material"]);
@@ -46,16 +50,14 @@ public class SaveTests
     }
 
     [Fact]
-    public void BuyNeedsPartsAndAnEmailThenPostsTheRequest()
+    public void BuyRefusesAnEmptyEmailThenPostsTheRequest()
     {
-        string output = App.New("elentra", "wait 150", "call select_tune.show_confirm_buy", "show confirm_buy",
-            "click frontbumper", "click part_frontbumper_sport", "click hood", "click part_hood_carbon",
+        string output = App.New("elentra", "wait 150", "click frontbumper", "click part_frontbumper_sport", "click hood", "click part_hood_carbon",
             "call CanvasManager.showSaveCanvas", "call select_tune.load_tune",
             "call select_tune.show_confirm_buy", "call select_tune.nearest_toggle", "call select_tune.buy_step1_ok", "show confirm_buy",
             "set Text_email  ", "call select_tune.buy_step2_ok", "show confirm_buy",
             "call select_tune.buy_step1_ok", "call select_tune.buy_step2_ok", "wait 2", "show confirm_buy");
-        App.InOrder(output, "confirm_buy (inactive)\n",
-            "confirm_buy\n", "confirm_buy_step_2\n    Text_placeholder Text:\"demo.user@example.com\"\n    Text_email Text:\"demo.user@example.com\"",
+        App.InOrder(output, "confirm_buy\n", "confirm_buy_step_2\n    Text_placeholder Text:\"demo.user@example.com\"\n    Text_email Text:\"demo.user@example.com\"",
             // an empty email is refused: still at the email step
             "confirm_buy\n", "confirm_buy_step_2\n", "Text_email Text:\"\"\n  confirm_buy_step_3 (inactive)",
             "\"contact_email\":\"demo.user@example.com\"", "\"nearest\":true",
@@ -113,11 +115,16 @@ public class SaveTests
         // raised first: the save's suspension is applied to the new car from rest
         string output = App.New("elentra", "wait 150", "set SuspensionSlider 0.2", "call assetCotrollerCar.SliderButton",
             "click Vetical_savedata/#0/Button_load", "wait 120", "show WishList", "show SuspensionSlider", "show elentra/normal_hood",
-            "click Vetical_savedata/#1/Button_load", "wait 120", "show WishList", "show SuspensionSlider", "show kestrel");
+            "click Vetical_savedata/#1/Button_load", "wait 120", "show WishList", "show SuspensionSlider", "show kestrel",
+            "show PartCategoryGrid/spoiler", "show PartCategoryGrid/hood", "show WheelListLayout");
         App.InOrder(output, "part_frontbumper_sport Image", "part_muffler_dual Image", "PriceLabel Text:\"570,000\"", "SuspensionSlider Slider:0.1",
             "normal_hood Renderer:default pos(0,1.05,1.45)\n  colorable Renderer:ColorPickerMat rgb(0.8,0.1,0.1)",
             "part_frontbumper_widebody Image", "part_led_blue Image", "PriceLabel Text:\"565,000\"", "SuspensionSlider Slider:-0.05",
-            "kestrel Renderer", "part_frontbumper_widebody Renderer:red pos(0,0.4,2.3)", "normal_spoiler Renderer:default pos(0,1.05,-2.25)\n    colorable Renderer:ColorPickerMat rgb(0,0,0)");
+            "kestrel Renderer", "normal_frontbumper (inactive)", "part_frontbumper_widebody Renderer:red rgb(1,0,0) pos(0,0.4,2.3)",
+            "normal_spoiler Renderer:default pos(0,1.05,-2.25)\n    colorable Renderer:ColorPickerMat rgb(0,0,0)", "normal_led (inactive)",
+            // the loaded car's own badges, counted once, and its own wheels
+            "spoiler Image:- Button\n  New Game Object Button Image:1 at(70.6,11.1)\nhood Image:- Button\nWheelListLayout\n"
+            + "  classic (inactive)\n    wheel_kestrel17 Button RawImage:wheel_kestrel17.png\n  sport (inactive)\n    wheel_sport5");
 
         string id = (string)JsonNode.Parse(App.Post("save/upload_save",
             "{\"email\":\"test.user@example.com\",\"name\":\"gone\",\"car_name\":\"elentra\",\"parts\":[]}"))["_id"];

@@ -130,18 +130,26 @@ namespace UnityEngine {
             var folder = slash < 0 ? "" : path.Substring(0, slash);
             var file = path.Substring(slash + 1);
             var found = Files(folder).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == file);
-            return found == null ? null : Make(typeof(T), folder, file) as T;
+            return found == null ? null : Make(typeof(T), folder, found) as T;
         }
 
         public static T[] LoadAll<T>(string folder) where T : Object {
             folder = (folder ?? "").Replace('\\', '/').Trim('/');
-            return Files(folder).Select(f => Make(typeof(T), folder, Path.GetFileNameWithoutExtension(f)) as T).Where(o => o != null).ToArray();
+            return Files(folder).Select(f => Make(typeof(T), folder, f) as T).Where(o => o != null).ToArray();
         }
 
-        static Object Make(Type type, string folder, string name) {
+        // A material file holds lines "<property>: r,g,b,a", e.g. "_Color: 1,0,0,1".
+        static Object Make(Type type, string folder, string file) {
+            var name = Path.GetFileNameWithoutExtension(file);
             if (type == typeof(Material)) {
                 var key = folder + "/" + name;
-                if (!materials.TryGetValue(key, out var m)) materials[key] = m = new Material(name);
+                if (!materials.TryGetValue(key, out var m)) {
+                    materials[key] = m = new Material(name);
+                    foreach (var line in File.ReadAllLines(file).Where(l => l.Contains(':'))) {
+                        var c = line.Split(':')[1].Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                        m.SetColor(line.Split(':')[0].Trim(), new Color(c[0], c[1], c[2], c[3]));
+                    }
+                }
                 return m;
             }
             if (type == typeof(Sprite)) return new Sprite { name = name };
