@@ -117,9 +117,9 @@ public class MainScript : MonoBehaviour {
         if (Application.platform == RuntimePlatform.Android) {
             // On Android, Escape is the back key. Any of Home, Escape or Menu hands control to the
             // host; the platform check keeps this off in the editor.
-            if (Input.GetKey(KeyCode.Home)
-            ||Input.GetKey(KeyCode.Escape)
-            ||Input.GetKey(KeyCode.Menu)) {
+            if (Input.GetKeyDown(KeyCode.Home)
+            ||Input.GetKeyDown(KeyCode.Escape)
+            ||Input.GetKeyDown(KeyCode.Menu)) {
                 AndroidJavaClass ajc = new AndroidJavaClass("com.dorrarix.indicar.UnityPlayerActivity");
                 ajc.CallStatic("menuClicked");
             }

@@ -315,8 +315,13 @@ public class MyPageCanvas : basicCanvas
             JSONObject js = new JSONObject(JSONObject.Type.OBJECT);
             js.AddField("email", user.Email);
             byte[] formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
-            WWW form = new WWW(GlobalProperty.urlUser + "/save/load_save", formData, postHeader);
+            using WWW form = new WWW(GlobalProperty.urlUser + "/save/load_save", formData, postHeader);
             yield return form;
+            if (form.error != null)
+            {
+                Debug.Log(form.error);
+                yield break;
+            }
             var j = new JSONObject(form.text);
 
             foreach (Transform item in Vetical_savedata)
@@ -446,7 +451,7 @@ public class MyPageCanvas : basicCanvas
                 loadButton.AddComponent<Image>();
                 loadButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("MypageCanvas/savedata/load");
                 loadButton.GetComponent<Button>().targetGraphic = loadButton.GetComponent<Image>();
-                loadButton.GetComponent<RectTransform>().SetParent(loadButton.transform);
+                loadButton.GetComponent<RectTransform>().SetParent(item.transform);
                 loadButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(-55f, -65f);
                 loadButton.GetComponent<RectTransform>().sizeDelta = new Vector2(95f, 20f);
                 loadButton.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
@@ -484,13 +489,12 @@ public class MyPageCanvas : basicCanvas
                 remove.AddComponent<Image>();
                 remove.GetComponent<Image>().sprite = Resources.Load<Sprite>("MypageCanvas/savedata/remove");
                 remove.GetComponent<Button>().targetGraphic = remove.GetComponent<Image>();
-                remove.GetComponent<RectTransform>().SetParent(remove.transform);
+                remove.GetComponent<RectTransform>().SetParent(item.transform);
                 remove.GetComponent<RectTransform>().anchoredPosition = new Vector2(55f, -65f);
                 remove.GetComponent<RectTransform>().sizeDelta = new Vector2(95f, 20f);
                 remove.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
                 remove.GetComponent<Button>().onClick.AddListener(delegate {
                     StartCoroutine(remove_tune_post(id));
-                    StartCoroutine(load_tune());
                     });
 
                 
@@ -512,6 +516,7 @@ public class MyPageCanvas : basicCanvas
             byte[] formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
             WWW form = new WWW(GlobalProperty.urlUser + "/save/remove_save", formData, postHeader);
             yield return form;
+            StartCoroutine(load_tune());
             if (form.error == null)
             {
                 yield break;
@@ -522,7 +527,7 @@ public class MyPageCanvas : basicCanvas
 
     public string GetThousandCommaText(string data)
     {
-        return string.Format("{0:#,###}", int.Parse(data));
+        return string.Format("{0:#,##0}", int.Parse(data));
     }
 
 

@@ -229,6 +229,11 @@ public class MypageCanvas : MonoBehaviour
         byte[] formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
         WWW form = new WWW("http://203.0.113.10:9000/save/load_save", formData, postHeader);
         yield return form;
+        if (form.error != null)
+        {
+            Debug.Log(form.error);
+            yield break;
+        }
         JSONObject j = new JSONObject(form.text);
         foreach (Transform go in Vetical_savedata)
             Destroy(go.gameObject);
@@ -355,7 +360,7 @@ public class MypageCanvas : MonoBehaviour
             btn_load.AddComponent<Image>();
             btn_load.GetComponent<Image>().sprite = Resources.Load<Sprite>("MypageCanvas/savedata/load");
             btn_load.GetComponent<Button>().targetGraphic = btn_load.GetComponent<Image>();
-            btn_load.GetComponent<RectTransform>().SetParent(btn_load.transform);
+            btn_load.GetComponent<RectTransform>().SetParent(go.transform);
             btn_load.GetComponent<RectTransform>().anchoredPosition = new Vector2(-55, -65);
             btn_load.GetComponent<RectTransform>().sizeDelta = new Vector2(95, 20);
 
@@ -391,13 +396,12 @@ public class MypageCanvas : MonoBehaviour
             btn_remove.AddComponent<Image>();
             btn_remove.GetComponent<Image>().sprite = Resources.Load<Sprite>("MypageCanvas/savedata/remove");
             btn_remove.GetComponent<Button>().targetGraphic = btn_remove.GetComponent<Image>();
-            btn_remove.GetComponent<RectTransform>().SetParent(btn_remove.transform);
+            btn_remove.GetComponent<RectTransform>().SetParent(go.transform);
             btn_remove.GetComponent<RectTransform>().anchoredPosition = new Vector2(55, -65);
             btn_remove.GetComponent<RectTransform>().sizeDelta = new Vector2(95, 20);
             btn_remove.GetComponent<Button>().onClick.AddListener(() =>
             {
                 StartCoroutine(remove_tune_post(_id));
-                StartCoroutine(load_tune());
             });
         }
     }
@@ -413,6 +417,7 @@ public class MypageCanvas : MonoBehaviour
             byte[] formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
             WWW form = new WWW("http://203.0.113.10:9000/remove_save", formData, postHeader);
             yield return form;
+            StartCoroutine(load_tune());
 
             if (form.error != null)
                 Debug.Log(form.error);
@@ -423,6 +428,6 @@ public class MypageCanvas : MonoBehaviour
 
     public string GetThousandCommaText(string data)
     {
-        return string.Format("{0:#,###}", int.Parse(data));
+        return string.Format("{0:#,##0}", int.Parse(data));
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class Part
@@ -191,9 +192,9 @@ public class Part
     public void savePosition()
     {
         position = partAsset.position;
-        x = position.x.ToString();
-        y = position.y.ToString();
-        z = position.z.ToString();
+        x = position.x.ToString(CultureInfo.InvariantCulture);
+        y = position.y.ToString(CultureInfo.InvariantCulture);
+        z = position.z.ToString(CultureInfo.InvariantCulture);
 
         
     }
@@ -204,7 +205,7 @@ public class Part
         y = _y;
         z = _z;
 
-        partAsset.position = new Vector3(float.Parse(x), float.Parse(y), float.Parse(z));
+        partAsset.position = new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), float.Parse(z, CultureInfo.InvariantCulture));
         
     }
 

@@ -103,7 +103,7 @@ public class assetCotrollerCar : basicScript
 
     public void setSliderValue(string str)
     {
-        float floatValue = float.Parse(str); 
+        float floatValue = float.Parse(str, CultureInfo.InvariantCulture.NumberFormat); 
         
         foreach (Transform t in this.assetbundlePrefab.GetComponent<Transform>())
         {
@@ -162,7 +162,7 @@ public class assetCotrollerCar : basicScript
         string url = "http://" + carData.fileUrl;
         string carName = carData.carName;
 
-        WWW www = WWW.LoadFromCacheOrDownload(url, carData.assetVersion);
+        using WWW www = WWW.LoadFromCacheOrDownload(url, carData.assetVersion);
 
         while (!www.isDone)
         {

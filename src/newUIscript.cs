@@ -313,6 +313,7 @@ public class newUIscript : MonoBehaviour
             else
             {
                 Debug.Log(form.error);
+                show_connection_error_canvas();
             }
         }
         else if (scene == "load_scene")
@@ -340,6 +341,7 @@ public class newUIscript : MonoBehaviour
             else
             {
                 Debug.Log(form.error);
+                show_connection_error_canvas();
             }
         }
     }
@@ -478,6 +480,12 @@ public class newUIscript : MonoBehaviour
             byte[] formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
             WWW form = new WWW("http://203.0.113.10:9000/search_save", formData, postHeader);
             yield return form;
+            if (form.error != null)
+            {
+                Debug.Log(form.error);
+                show_connection_error_canvas();
+                yield break;
+            }
             JSONObject result = new JSONObject(form.text);
             
             Material newAllMaterial = bottomRightColorCategoryPanel.materials.Find(item => item.name == result["all_material"].str);
@@ -581,13 +589,12 @@ public class newUIscript : MonoBehaviour
             }
             catch (System.Exception)
             {
-                
+                Debug.Log("error!");
+                scene = "new_scene";
+                id = "demo.user@mail.example";
+                login_method = "email";
+                car_name = "elentra";
             }
-            Debug.Log("error!");
-            scene = "new_scene";
-            id = "demo.user@mail.example";
-            login_method = "email";
-            car_name = "elentra";
 
             return true;
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -731,43 +732,47 @@ public class partController : MonoBehaviour {
             WheelController.setWheelPositionDefault();
             DestroyWheel();
             preWheelName = WheelAssetName;
-            WWW wwwWheel = WWW.LoadFromCacheOrDownload(WheelBundleURL, int.Parse(child["asset_version"].ToString()));
+            using WWW wwwWheel = WWW.LoadFromCacheOrDownload(WheelBundleURL, int.Parse(child["asset_version"].ToString()));
             while (!wwwWheel.isDone)
             {
                 Debug.Log(("바퀴" + wwwWheel.progress * 100 + ""));
                 yield return null;
             }
             if (wwwWheel.error != null)
+            {
+                preWheelName = string.Empty;
+                LoadingCircle.end();
                 throw new System.Exception("Wheel WWW download had an error:" + wwwWheel.error);
+            }
             AssetBundle assetbundleWheel = wwwWheel.assetBundle;
             GameObject wheelPrefab = null;
 
             Debug.Log("방향" + child["movement"].str);
-            wheelMovement = float.Parse(child["movement"].str);
+            wheelMovement = float.Parse(child["movement"].str, CultureInfo.InvariantCulture);
             Debug.Log(wheelMovement);
             wheelPrefab = assetbundleWheel.LoadAsset<GameObject>(child["wheel_name"].str);
             GameObject WheelPrefab = Instantiate(wheelPrefab);
             WheelPrefab.name= child["wheel_name"].str;
             WheelPrefab.transform.SetParent(AssetCotrollerCar.assetbundlePrefab.transform);
 
-            Debug.Log(float.Parse(level3.CarData["FrontLX"].str));
+            Debug.Log(float.Parse(level3.CarData["FrontLX"].str, CultureInfo.InvariantCulture));
             foreach (Transform child_2 in WheelPrefab.transform)
             {
                if (child_2.name == "FrontL")
                 {
-                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["FrontLX"].str), float.Parse(level3.CarData["FrontLY"].str), float.Parse(level3.CarData["FrontLZ"].str));
+                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["FrontLX"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["FrontLY"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["FrontLZ"].str, CultureInfo.InvariantCulture));
                 }
               if (child_2.name == "FrontR")
                 {
-                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["FrontRX"].str), float.Parse(level3.CarData["FrontRY"].str), float.Parse(level3.CarData["FrontRZ"].str));
+                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["FrontRX"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["FrontRY"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["FrontRZ"].str, CultureInfo.InvariantCulture));
                 }
                 if (child_2.name == "RearL")
                 {
-                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["RearLX"].str), float.Parse(level3.CarData["RearLY"].str), float.Parse(level3.CarData["RearLZ"].str));
+                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["RearLX"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["RearLY"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["RearLZ"].str, CultureInfo.InvariantCulture));
                 }
                 if (child_2.name == "RearR")
                 {
-                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["RearRX"].str), float.Parse(level3.CarData["RearRY"].str), float.Parse(level3.CarData["RearRZ"].str));
+                    child_2.transform.position = new Vector3(float.Parse(level3.CarData["RearRX"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["RearRY"].str, CultureInfo.InvariantCulture), float.Parse(level3.CarData["RearRZ"].str, CultureInfo.InvariantCulture));
                 }
             }
             string partCategory = "wheel";
@@ -815,7 +820,7 @@ public class partController : MonoBehaviour {
             }
 
         }
-        partController.Parts.RemoveAll(item => item.partCategory == "wheel");
+        partController.Parts.RemoveAll(item => item.partType == "wheel");
         wheelController.PartsWheel.Clear();
     }
     //DetailPartPanel
@@ -877,7 +882,7 @@ public class partController : MonoBehaviour {
                 {
                     if (child2.GetComponent<Button>().name == selectedPartCategory)
                     {
-                        child2.GetComponent<Image>().color = new Color(0, 107, 255, 255);
+                        child2.GetComponent<Image>().color = new Color32(0, 107, 255, 255);
                     }
                     else
                     {
@@ -949,7 +954,7 @@ public class partController : MonoBehaviour {
                 {
                     if (child2.GetComponent<Button>().name == selectedWheelPartCategory)
                     {
-                        child2.GetComponent<Image>().color = new Color(0, 107, 255, 255);
+                        child2.GetComponent<Image>().color = new Color32(0, 107, 255, 255);
                     }
                     else
                     {
@@ -1338,7 +1343,7 @@ public class partController : MonoBehaviour {
         {
             if (child.GetComponent<Button>().name == selectedPartCategory)
             {
-                child.GetComponent<Image>().color = new Color(0, 107, 255, 255);
+                child.GetComponent<Image>().color = new Color32(0, 107, 255, 255);
             }
             else
             {
@@ -1359,7 +1364,7 @@ public class partController : MonoBehaviour {
     }
     public void AddCarPartCategory(string str)
     {
-        if (carPartCategory.FindIndex(item => item.Contains(str)) == -1)
+        if (carPartCategory.FindIndex(item => item == str) == -1)
         {
             carPartCategory.Add(str);
         }

@@ -30,7 +30,7 @@ public class restClient {
         var formData = System.Text.Encoding.UTF8.GetBytes (js.ToString ());
         // Passing a body makes WWW send a POST. The URL is the car base URL, a slash, then api,
         // for example car/get_car.
-        WWW form = new WWW (globalProperty.urlCar + "/" + api, formData, postHeader);
+        using WWW form = new WWW (globalProperty.urlCar + "/" + api, formData, postHeader);
         // 완료될때까지 기다림
         while (!form.isDone) {
             yield return null;
@@ -43,7 +43,7 @@ public class restClient {
 
     public IEnumerator requestCarGet(System.Action<string> callback, string api){
         // Without a body, WWW issues a GET to the same car base URL.
-        WWW form = new WWW (globalProperty.urlCar + "/" + api);
+        using WWW form = new WWW (globalProperty.urlCar + "/" + api);
          // 완료될때까지 기다림
         while (!form.isDone) {
             yield return null;
@@ -62,7 +62,7 @@ public class restClient {
         }
         var formData = System.Text.Encoding.UTF8.GetBytes (js.ToString ());
         // Identical to requestCar except that it targets the user module base URL.
-        WWW form = new WWW (globalProperty.urlUser + "/" + api, formData, postHeader);
+        using WWW form = new WWW (globalProperty.urlUser + "/" + api, formData, postHeader);
         // 완료될때까지 기다림
         while (!form.isDone) {
             yield return null;

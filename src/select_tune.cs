@@ -539,7 +539,7 @@ public class select_tune : MonoBehaviour
             // The body is the serialized JSON encoded as UTF-8; passing post data makes WWW send a
             // POST with the given Content-Type header.
             var formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
-            WWW form = new WWW(new GlobalProperty().urlUser + "/save/upload_save", formData, postHeader);
+            using WWW form = new WWW(new GlobalProperty().urlUser + "/save/upload_save", formData, postHeader);
             // Suspends the coroutine until the request completes.
             yield return form;
 
@@ -591,7 +591,7 @@ public class select_tune : MonoBehaviour
             }
 
             var formData = System.Text.Encoding.UTF8.GetBytes(js.ToString());
-            WWW form = new WWW(new GlobalProperty().urlUser + "/buy/upload_buy", formData, postHeader);
+            using WWW form = new WWW(new GlobalProperty().urlUser + "/buy/upload_buy", formData, postHeader);
             yield return form;
 
             if (form.error == null)
@@ -606,12 +606,11 @@ public class select_tune : MonoBehaviour
         }
     }
     /// <summary>
-    /// Formats an integer string with thousands separators, so "1234567" becomes "1,234,567". With
-    /// the #,### pattern, zero formats as an empty string, and non-numeric input makes int.Parse
-    /// throw.
+    /// Formats an integer string with thousands separators, so "1234567" becomes "1,234,567" and
+    /// zero becomes "0"; non-numeric input makes int.Parse throw.
     /// </summary>
     public static string GetThousandCommaText(string data)
     {
-        return string.Format("{0:#,###}", int.Parse(data));
+        return string.Format("{0:#,##0}", int.Parse(data));
     }
 }

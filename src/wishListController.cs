@@ -111,9 +111,8 @@ public class wishListController : MonoBehaviour
 					this.refresh();
 				});
 			}
-
-			this.resize_panel ();
 		}
+		this.resize_panel ();
 
 
 
@@ -132,7 +131,7 @@ public class wishListController : MonoBehaviour
 	}
 
 	public static string GetThousandCommaText(string data) {
-		return string.Format("{0:#,###}", int.Parse(data));
+		return string.Format("{0:#,##0}", int.Parse(data));
 	}
 
 }

@@ -139,14 +139,15 @@ public class wishlist_controller : MonoBehaviour
         else
         {
             recttransform.GetComponent<RectTransform>().sizeDelta = new Vector2(136, 126);
+            recttransform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         }
     }
 
     /// <summary>
-    /// Same thousands formatting as in select_tune; zero yields an empty string.
+    /// Same thousands formatting as in select_tune; zero yields "0".
     /// </summary>
     public static string GetThousandCommaText(string data)
     {
-        return string.Format("{0:#,###}", int.Parse(data));
+        return string.Format("{0:#,##0}", int.Parse(data));
     }
 }

@@ -20,6 +20,24 @@ public class ControlTests
     }
 
     [Fact]
+    public void AFailedWheelDownloadEndsTheCircleAndCanBeTriedAgain()
+    {
+        int port = App.FreePort();
+        GameServer server = GameServer.Start(port);
+        Session app = new Session("http://127.0.0.1:" + port, null, App.NewScene + "elentra");
+        app.Type("wait 150", "show WheelListLayout");
+        app.WaitFor("wheel_mesh18 Button");
+        server.Stop();
+        app.Type("click wheel", "click sport", "click wheel_mesh18", "wait 2", "show LoadingCircle");
+        app.WaitFor("\nLoadingCircle");
+        server = GameServer.Start(port);
+        app.Type("click wheel_mesh18", "wait 3", "show elentra");
+        string text = app.End();
+        server.Stop();
+        App.InOrder(text, "Wheel WWW download had an error", "LoadingCircle (inactive)", "elentra Renderer", "\n  wheel_mesh18 Renderer");
+    }
+
+    [Fact]
     public void SlidersMoveBodyAndMufflersButNotWheelsBrakesOrShadow()
     {
         string output = App.New("elentra", "wait 150", "set SuspensionSlider 0.3", "call assetCotrollerCar.SliderButton",

@@ -32,6 +32,15 @@ public class LaunchTests
     }
 
     [Fact]
+    public void LoadSceneReadsTheSavedSuspensionAlikeOnACommaDecimalDevice()
+    {
+        string output = App.RunIn("de_DE.UTF-8", "scene=load_scene scene_number=" + App.SaveElentra + " car_name=elentra" + Demo,
+            "wait 150", "show SuspensionSlider", "show elentra/normal_hood");
+        Assert.Contains("SuspensionSlider Slider:0.1", output);
+        Assert.Contains("normal_hood Renderer:default pos(0,1.05,1.45)", output);
+    }
+
+    [Fact]
     public void DebugPickOpensThatCarWithoutLaunchExtras()
     {
         string output = App.Run("debug", "call DebugScript.selectCar kestrel", "wait 150", "show MainCanvas/PartRightPanel/led");

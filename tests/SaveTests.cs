@@ -110,6 +110,20 @@ public class SaveTests
     }
 
     [Fact]
+    public void RemoveWithTheServerDownKeepsTheListShown()
+    {
+        int port = App.FreePort();
+        GameServer server = GameServer.Start(port);
+        Session app = new Session("http://127.0.0.1:" + port, null, App.NewScene + "elentra");
+        app.Type("wait 150", "show Vetical_savedata");
+        app.WaitFor("Text_name Text:\"street\"");
+        server.Stop();
+        app.Type("click Vetical_savedata/#0/Button_remove", "wait 2", "show Vetical_savedata");
+        string text = app.End();
+        Assert.Contains("Text_name Text:\"street\"", text.Substring(text.LastIndexOf("Vetical_savedata")));
+    }
+
+    [Fact]
     public void LoadReloadsTheCarWithTheSaveAndRemoveDropsIt()
     {
         // raised first: the save's suspension is applied to the new car from rest

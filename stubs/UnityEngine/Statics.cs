@@ -31,17 +31,21 @@ namespace UnityEngine {
 
     public static class Input {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static bool mouseDown;
         static float scroll;
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
+
+        public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? scroll : 0;
 
         public static void SetKey(KeyCode key, bool down) {
-            if (down) held.Add(key);
+            if (down && held.Add(key)) pressed.Add(key);
+            else if (!down) held.Remove(key);
             else held.Remove(key);
         }
 
@@ -52,6 +56,7 @@ namespace UnityEngine {
         internal static void EndFrame() {
             mouseDown = false;
             scroll = 0;
+            pressed.Clear();
         }
 
         internal static void Clear() {
