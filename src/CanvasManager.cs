@@ -72,84 +72,84 @@ public class CanvasManager : MonoBehaviour
 
 	public void showPartImageCanvas()
 	{
-		this.CanvasList.Find (x => x.GetType () == new PartImageCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (PartImageCanvas)).showCanvas ();
 	}
 
 
 	public LoadingCanvas getLoadingCanvas ()
 	{
-		return (LoadingCanvas)this.CanvasList.Find (x => x.GetType () == new LoadingCanvas ().GetType ());
+		return (LoadingCanvas)this.CanvasList.Find (x => x.GetType () == typeof (LoadingCanvas));
 	}
 	public void showLoadingCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new LoadingCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (LoadingCanvas)).showCanvas ();
 	}
 
 	public MainCanvas getMainCanvas ()
 	{
-		return (MainCanvas)this.CanvasList.Find (x => x.GetType () == new MainCanvas ().GetType ());
+		return (MainCanvas)this.CanvasList.Find (x => x.GetType () == typeof (MainCanvas));
 	}
 	public void showMainCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new MainCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (MainCanvas)).showCanvas ();
 		//myPagecanvas
-		this.CanvasList.Find (x => x.GetType () == new MyPageCanvas ().GetType ()).showCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new DebugCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (MyPageCanvas)).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (DebugCanvas)).showCanvas ();
 
 	}
 	public ConnectionErrorCanvas getConnectionErrorCanvas ()
 	{
-		return (ConnectionErrorCanvas)this.CanvasList.Find (x => x.GetType () == new ConnectionErrorCanvas ().GetType ());
+		return (ConnectionErrorCanvas)this.CanvasList.Find (x => x.GetType () == typeof (ConnectionErrorCanvas));
 	}
 	public void showConnectionErrorCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new ConnectionErrorCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (ConnectionErrorCanvas)).showCanvas ();
 	}
 
 	public DebugCanvas getDebugCanvas ()
 	{
-		return (DebugCanvas)this.CanvasList.Find (x => x.GetType () == new DebugCanvas ().GetType ());
+		return (DebugCanvas)this.CanvasList.Find (x => x.GetType () == typeof (DebugCanvas));
 	}
 	public void showDebugCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new DebugCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (DebugCanvas)).showCanvas ();
 	}
 
 	public MovingCanvas getMovingCanvas ()
 	{
 
-		return (MovingCanvas)this.CanvasList.Find (x => x.GetType () == new MovingCanvas ().GetType ());
+		return (MovingCanvas)this.CanvasList.Find (x => x.GetType () == typeof (MovingCanvas));
 	}
 	public void showMovingCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new MovingCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (MovingCanvas)).showCanvas ();
 	}
 
 
 
 	public MyPageCanvas getMyPageCanvas ()
 	{
-		return (MyPageCanvas)this.CanvasList.Find (x => x.GetType () == new MyPageCanvas ().GetType ());
+		return (MyPageCanvas)this.CanvasList.Find (x => x.GetType () == typeof (MyPageCanvas));
 	}
 	public void showMyPageCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new MyPageCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (MyPageCanvas)).showCanvas ();
 	}
 		
 	public SaveCanvas getSaveCanvas ()
 	{
-		return (SaveCanvas)this.CanvasList.Find (x => x.GetType () == new SaveCanvas ().GetType ());
+		return (SaveCanvas)this.CanvasList.Find (x => x.GetType () == typeof (SaveCanvas));
 	}
 	public void showSaveCanvas ()
 	{
 		this.turnOffCanvas ();
-		this.CanvasList.Find (x => x.GetType () == new SaveCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (SaveCanvas)).showCanvas ();
 	}
 
 	public void toggleMufflerCanvas() {
@@ -177,17 +177,17 @@ public class CanvasManager : MonoBehaviour
 
 
 	public void showSuspensionControlCanvas() {
-		this.CanvasList.Find (x => x.GetType () == new SuspensionCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (SuspensionCanvas)).showCanvas ();
 	}
 
 	public void offSuspensionControlCanvas() {
-		this.CanvasList.Find (x => x.GetType () == new SuspensionCanvas ().GetType ()).offCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (SuspensionCanvas)).offCanvas ();
 	}
 
 	public void showMufflerControlCanvas() {
-		this.CanvasList.Find (x => x.GetType () == new MufflerControlCanvas ().GetType ()).showCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (MufflerControlCanvas)).showCanvas ();
 	}
 	public void offMufflerControlCanvas() {
-		this.CanvasList.Find (x => x.GetType () == new MufflerControlCanvas ().GetType ()).offCanvas ();
+		this.CanvasList.Find (x => x.GetType () == typeof (MufflerControlCanvas)).offCanvas ();
 	}
 }

@@ -56,7 +56,6 @@ public class MainCanvas: basicCanvas
 		//정렬
 		RectTransform recttransform = this.gridLayout.GetComponent<RectTransform>();
 		recttransform.sizeDelta = new Vector2 (this.gridLayout.childCount * 160	, 40.84f);
-		RectTransform recttransform_panel = this.panel.GetComponent<RectTransform> ();
 		recttransform.anchoredPosition = new Vector2 ((this.gridLayout.childCount * 160 - 10) / 2 + 10,0);
 		//mainpanel Category padding
 		this.gridLayout.GetComponent<GridLayoutGroup> ().padding.top = 12;

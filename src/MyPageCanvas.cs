@@ -69,7 +69,6 @@ public class MyPageCanvas : basicCanvas
         panel.GetComponent<RectTransform>().sizeDelta = new Vector2(resolution.x / 8 * 3 , resolution.y );
         panel.GetComponent<RectTransform>().position = new Vector2(-resolution.x / 8 * 3, resolution.y/2);
         Panel_static.GetComponent<RectTransform>().sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y);
-        var half = Panel_static.GetComponent<RectTransform>().rect.height / 2;
         Panel_static.GetComponent<RectTransform>().sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.3f);
         Panel_static.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 
             -resolution.y * 0.3f /2);
@@ -87,7 +86,6 @@ public class MyPageCanvas : basicCanvas
     {
         var stc = staticUI[4]; //Panel_stc
         var stc_width = Math.Abs(stc.rect.width);
-        var stc_height = Math.Abs(stc.rect.y);
 
 
         var alpha = Math.Abs((stc_width * 0.2f) / staticUI[3].rect.width);
@@ -115,7 +113,6 @@ public class MyPageCanvas : basicCanvas
         mainUI[0].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f);
         mainUI[0].anchoredPosition = new Vector2(0, resolution.y * 0.7f / 2);
         var pl_width = Math.Abs(resolution.x / 8 * 3);
-        var pl_height = Math.Abs(staticUI[0].rect.y);
         var Item_Width = pl_width * 0.4f;
         var ui_width = pl_width * 0.1f;
         var Item_Height = Item_Width;
@@ -139,10 +136,7 @@ public class MyPageCanvas : basicCanvas
         faqUI[0].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f);
         faqUI[0].anchoredPosition = new Vector2(0, resolution.y * 0.7f / 2);
         var pl_width = Math.Abs(resolution.x / 8 * 3);
-        var pl_height = Math.Abs(staticUI[0].rect.y);
-        var Item_Width = pl_width * 0.4f;
         var ui_width = pl_width * 0.1f;
-        var Item_Height = Item_Width;
         faqUI[1].sizeDelta = new Vector2(ui_width, ui_width);
         faqUI[1].anchoredPosition = new Vector2(ui_width / 2, -ui_width / 2);
         faqUI[2].sizeDelta = new Vector2(ui_width * 2, ui_width * 2);
@@ -290,8 +284,6 @@ public class MyPageCanvas : basicCanvas
         var magn = resolution.y / 600;
         saveUI[0].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f);
         saveUI[0].anchoredPosition = new Vector2(0, resolution.y * 0.7f / 2);
-        var pl_width = Math.Abs(saveUI[0].rect.x);
-        var pl_height = Math.Abs(saveUI[0].rect.y);
         saveUI[3].sizeDelta = new Vector2(  resolution.x / 8 * 3 , resolution.y * 0.7f * 0.9f);
         saveUI[4].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f * 0.9f);
         saveUI[4].anchoredPosition = new Vector2(0, -resolution.y * 0.7f  * 0.9f/ 2);

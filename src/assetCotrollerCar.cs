@@ -178,7 +178,7 @@ public class assetCotrollerCar : basicScript
 
         var assetbundleObject = assetbundle.LoadAsset<GameObject>(carName);
 
-        assetbundlePrefab = Instantiate(assetbundleObject) as GameObject;
+        assetbundlePrefab = Instantiate(assetbundleObject);
         assetbundlePrefab.name = carData.carName;
         assetbundlePrefab.tag = "Car";
 

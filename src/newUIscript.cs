@@ -270,9 +270,6 @@ public class newUIscript : MonoBehaviour
 
         grid_layout_RectTransform.sizeDelta = new Vector2(grid_layout.childCount * 160, 32.81f);
 
-        RectTransform panel_RectTransform = panel.GetComponent<RectTransform>();
-
-
         grid_layout_RectTransform.anchoredPosition =
             new Vector2((grid_layout.childCount * 160 - 10) / 2 + 10, 0);//스크롤 바가 화면에 보이면서 10pixel 감소한 값
         grid_layout.GetComponent<GridLayoutGroup>().padding.top = 12;

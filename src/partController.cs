@@ -596,7 +596,6 @@ public class partController : MonoBehaviour {
                 {
                     foreach (Transform subItem in subPart)
                     {
-                        string partCategory = subPart.name;
                         Part wheelPart = new Part(subItem.name, subPart.name, "wheel", subItem);
                         wheelPart.field1 = position;
                         wheelPart.colorable = true;
@@ -685,7 +684,6 @@ public class partController : MonoBehaviour {
                 yield return null;
             }
             wheelGridLayoutAddCount(WheelData.Count);
-            bool hasDefaultWheel = false;
             foreach (JSONObject child in WheelData.list)
             {
                 Debug.Log(child);

@@ -1,4 +1,4 @@
-// Stands in for the third-party JSONObject library, written from its callers in src/ (MISSING-TYPES.md §C).
+// Stands in for the third-party JSONObject library, written from its callers in src/.
 using System;
 using System.Buffers;
 using System.Collections.Generic;

@@ -56,7 +56,6 @@ public class MypageCanvas : MonoBehaviour
         panel.GetComponent<RectTransform>().sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y);
         panel.GetComponent<RectTransform>().position = new Vector2(-resolution.x / 8 * 3, resolution.y / 2);
         Panel_static.GetComponent<RectTransform>().sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y);
-        float a = Panel_static.GetComponent<RectTransform>().rect.height / 2;
         Panel_static.GetComponent<RectTransform>().sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.3f);
         Panel_static.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -resolution.y * 0.3f / 2);
         startPos = panel.transform.position;
@@ -74,7 +73,6 @@ public class MypageCanvas : MonoBehaviour
 
             RectTransform profile_pic = staticUI[4];
             float widthPPic = Mathf.Abs(profile_pic.rect.width);
-            float heightPPic = Mathf.Abs(profile_pic.rect.y);
             // top back
             float widthTop = staticUI[3].rect.width;
             float heightTop = staticUI[3].rect.height;
@@ -113,7 +111,6 @@ public class MypageCanvas : MonoBehaviour
         mainUI[0].anchoredPosition = new Vector2(0, resolution.y * 0.7f / 2);
         float x = Mathf.Abs(resolution.x / 8 * 3);
 
-        float Y = Mathf.Abs(staticUI[0].rect.y);
         Debug.Log("X:" + x);
         float widthButTop = x * 0.4f;
         float heightButTop = widthButTop;
@@ -137,8 +134,6 @@ public class MypageCanvas : MonoBehaviour
 
         saveUI[0].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f);
         saveUI[0].anchoredPosition = new Vector2(0, resolution.y * 0.7f / 2);
-        float x = Mathf.Abs(saveUI[0].rect.x);
-        float y = Mathf.Abs(saveUI[0].rect.y);
         saveUI[3].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f * 0.9f);
         saveUI[3].anchoredPosition = new Vector2(0, resolution.y * 0.7f * 0.9f / 2);
         saveUI[4].sizeDelta = new Vector2(resolution.x / 8 * 3, resolution.y * 0.7f * 0.9f);
