@@ -387,53 +387,53 @@ public class MyPageCanvas : basicCanvas
                 date.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
 
 
-                GameObject partName = new GameObject();
-                partName.name = "Text_Count";
-                partName.AddComponent<RectTransform>();
-                partName.AddComponent<Text>();
-                partName.transform.SetParent(item.transform);
-                partName.GetComponent<Text>().text = "총 " +j[i]["parts"].Count + "개 부품";
-                partName.GetComponent<Text>().font = Resources.Load<Font>("Fonts/OpenSans/OpenSansRegular");
-                partName.GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
-                partName.GetComponent<Text>().fontSize = 15;
-                partName.GetComponent<RectTransform>().anchoredPosition = new Vector2(-49.7f, 39.3f);
-                partName.GetComponent<RectTransform>().sizeDelta = new Vector2(75.9f, 30f);
-                partName.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
+                GameObject partCount = new GameObject();
+                partCount.name = "Text_Count";
+                partCount.AddComponent<RectTransform>();
+                partCount.AddComponent<Text>();
+                partCount.transform.SetParent(item.transform);
+                partCount.GetComponent<Text>().text = "총 " +j[i]["parts"].Count + "개 부품";
+                partCount.GetComponent<Text>().font = Resources.Load<Font>("Fonts/OpenSans/OpenSansRegular");
+                partCount.GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
+                partCount.GetComponent<Text>().fontSize = 15;
+                partCount.GetComponent<RectTransform>().anchoredPosition = new Vector2(-49.7f, 39.3f);
+                partCount.GetComponent<RectTransform>().sizeDelta = new Vector2(75.9f, 30f);
+                partCount.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
 
 
-                GameObject partPrice = new GameObject();
-                partPrice.name = "Text_TotalPrice";
-                partPrice.AddComponent<RectTransform>();
-                partPrice.AddComponent<Text>();
-                partPrice.transform.SetParent(item.transform);
-                partPrice.GetComponent<Text>().text =GetThousandCommaText( j[i]["total_price"].ToString());
-                partPrice.GetComponent<Text>().font = Resources.Load<Font>("Fonts/OpenSans/OpenSansRegular");
-                partPrice.GetComponent<Text>().alignment = TextAnchor.MiddleRight;
-                partPrice.GetComponent<Text>().fontSize = 15;
-                partPrice.GetComponent<RectTransform>().anchoredPosition = new Vector2(67.7f, 41f);
-                partPrice.GetComponent<RectTransform>().sizeDelta = new Vector2(76.7f, 26.4f);
-                partPrice.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
+                GameObject totalPrice = new GameObject();
+                totalPrice.name = "Text_TotalPrice";
+                totalPrice.AddComponent<RectTransform>();
+                totalPrice.AddComponent<Text>();
+                totalPrice.transform.SetParent(item.transform);
+                totalPrice.GetComponent<Text>().text =GetThousandCommaText( j[i]["total_price"].ToString());
+                totalPrice.GetComponent<Text>().font = Resources.Load<Font>("Fonts/OpenSans/OpenSansRegular");
+                totalPrice.GetComponent<Text>().alignment = TextAnchor.MiddleRight;
+                totalPrice.GetComponent<Text>().fontSize = 15;
+                totalPrice.GetComponent<RectTransform>().anchoredPosition = new Vector2(67.7f, 41f);
+                totalPrice.GetComponent<RectTransform>().sizeDelta = new Vector2(76.7f, 26.4f);
+                totalPrice.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
 
 
-                GameObject partss = new GameObject();
-                partss.name = "Text_Parts";
-                partss.AddComponent<RectTransform>();
-                partss.AddComponent<Text>();
-                partss.transform.SetParent(item.transform);
+                GameObject parts = new GameObject();
+                parts.name = "Text_Parts";
+                parts.AddComponent<RectTransform>();
+                parts.AddComponent<Text>();
+                parts.transform.SetParent(item.transform);
                 var partsPrice = string.Empty;
                 for (int k = 0; k < j[i]["parts"].Count; k++)
                 {
                     partsPrice += j[i]["parts"][k]["part_name"].str + ":" + GetThousandCommaText(j[i]["parts"][k]["price"].str) + "\n";
                 }
-                partss.GetComponent<Text>().text = partsPrice;
-                partss.GetComponent<Text>().font = Resources.Load<Font>("Fonts/OpenSans/OpenSansRegular");
-                partss.GetComponent<Text>().alignment = TextAnchor.UpperLeft;
-                partss.GetComponent<Text>().fontSize = 15;
-                partss.AddComponent<ContentSizeFitter>();
-                partss.GetComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
-                partss.GetComponent<RectTransform>().sizeDelta = new Vector2(205f, 0);
-                partss.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -partss.GetComponent<RectTransform>().rect.height -5);
-                partss.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
+                parts.GetComponent<Text>().text = partsPrice;
+                parts.GetComponent<Text>().font = Resources.Load<Font>("Fonts/OpenSans/OpenSansRegular");
+                parts.GetComponent<Text>().alignment = TextAnchor.UpperLeft;
+                parts.GetComponent<Text>().fontSize = 15;
+                parts.AddComponent<ContentSizeFitter>();
+                parts.GetComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+                parts.GetComponent<RectTransform>().sizeDelta = new Vector2(205f, 0);
+                parts.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -parts.GetComponent<RectTransform>().rect.height -5);
+                parts.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
 
                 GameObject loadButton = new GameObject();
                 loadButton.name = "Button_load";

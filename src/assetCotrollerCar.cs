@@ -461,16 +461,16 @@ public class assetCotrollerCar : basicScript
             switch (t.name.Split('_')[0])
             {
                 case "normal":
-                    string partType_ = t.name.Split('_')[1];
+                    string partCategory_ = t.name.Split('_')[1];
                     string partName_ = t.name;
                     PartController.AddCarPartCategory(t.name.Split('_')[0]);
-                    PartController.AddNormalPart(new Part(partName_, partType_, t.name.Split('_')[0], t));
+                    PartController.AddNormalPart(new Part(partName_, partCategory_, t.name.Split('_')[0], t));
                     continue;
                 case "dontchange":
-                    partType_ = "dontchange";
+                    partCategory_ = "dontchange";
                     partName_ = "dontchange";
                     PartController.AddCarPartCategory(t.name.Split('_')[0]);
-                    PartController.AddPart(new Part(partName_, partType_, t.name.Split('_')[0], t));
+                    PartController.AddPart(new Part(partName_, partCategory_, t.name.Split('_')[0], t));
                     continue;
             }
         }
@@ -480,18 +480,18 @@ public class assetCotrollerCar : basicScript
             switch (t.name.Split('_')[0])
             {
                 case "part":
-                    string partType_ = t.name.Split('_')[1];
+                    string partCategory_ = t.name.Split('_')[1];
                     string partName_ = t.name;
                     PartController.AddCarPartCategory(t.name.Split('_')[0]);
-                    PartController.AddTuningPart(new Part(partName_, partType_, t.name.Split('_')[0], t));
+                    PartController.AddTuningPart(new Part(partName_, partCategory_, t.name.Split('_')[0], t));
                     continue;
                 case "wheel":
                     Debug.Log("Wheel 찾음");
-                    partType_ = t.name.Split('_')[0];
+                    partCategory_ = t.name.Split('_')[0];
                     partName_ = t.name.Split('_')[0];
-                    string category_ = t.name.Split('_')[0];
-                    PartController.AddCarPartCategory(category_);
-                    PartController.AddWheelPart(new Part(partName_, partType_, category_, t));
+                    string partType_ = t.name.Split('_')[0];
+                    PartController.AddCarPartCategory(partType_);
+                    PartController.AddWheelPart(new Part(partName_, partCategory_, partType_, t));
                     continue;
             }
         }

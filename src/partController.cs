@@ -480,7 +480,7 @@ public class partController : MonoBehaviour {
     }
     public void offPartImg()
     {
-        currentScale = 0.3f;
+        currentScale = minScale;
         partImage.rectTransform.anchoredPosition = new Vector2(0, 0);
         partImage.GetComponent<RawImage>().texture = null;
         CVM.showMainCanvas();

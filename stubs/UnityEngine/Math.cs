@@ -1,5 +1,4 @@
 // Stands in for Unity's engine: the vector, rectangle and colour structs and Mathf.
-using System;
 using System.Globalization;
 
 namespace UnityEngine {
